@@ -1,0 +1,7 @@
+public interface ISceneEndHandler
+{
+    /// <summary>
+    /// Hook called when a scene ends.
+    /// </summary>
+    void SceneEnd();
+}

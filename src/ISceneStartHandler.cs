@@ -1,0 +1,7 @@
+public interface ISceneStartHandler
+{
+    /// <summary>
+    /// Hook called when a scene starts.
+    /// </summary>
+    void SceneStart();
+}

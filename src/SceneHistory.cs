@@ -1,0 +1,5 @@
+/// <summary>
+/// Captured per stacked scene and handed back on Prev.
+/// </summary>
+public class SceneHistory {
+}
