@@ -172,6 +172,10 @@ public class CatController : MonoBehaviour  , IPointerDownHandler , IPointerEnte
 			});
 		} else {
 			catCanvasGroup.blocksRaycasts = true;
+			// 復元された魂も待ちアニメーションの準備をする
+			if (catInfo.catStatus == CatInfo.CatStatus.Soul) {
+				soulAnim.Initialize();
+			}
 		}
 	}
 
@@ -213,7 +217,13 @@ public class CatController : MonoBehaviour  , IPointerDownHandler , IPointerEnte
 	//=====魂トトロの更新=====//
 	private void Soul() {
 		SpriteAnimation();
-		GrowthUpdate();
+		// transformTime の間は待ちアニメーション、その後に変身
+		if (transformTime > 0f) {
+			transformTime -= Time.deltaTime;
+			soulAnim.WaitAnimation();
+		} else {
+			GrowthUpdate();
+		}
 	}
 
 	//=====精霊トトロの更新=====//

@@ -115,7 +115,8 @@ public class Dialog : MonoBehaviour
       /// </summary>
       private static BlockingSheet GetBlockingSheet()
       {
-            GameObject go = GameObject.Find("/Commons/Fronts/Dialogs/Panel");
+            // 閉じている(非アクティブな)パネルも見つかるよう、ルートから子を探す
+            GameObject go = GameObject.Find(ROOT_OBJECT_PATH).transform.Find("Panel").gameObject;
             return go.GetComponent<BlockingSheet>();
       }
 

@@ -47,6 +47,8 @@ public class MasterTable<RecordClass> where RecordClass : MasterRecord
 				// IgnoreCase lets a header such as "id" match Id. NonPublic and Instance let the
 				// private setters be written.
 				System.Reflection.PropertyInfo propertyInfo = recordClassType.GetProperty( fieldName , bindingFlags );
+				// 基底クラスのprivate setterは宣言クラスから取り直さないと書き込めない
+				if (propertyInfo != null) propertyInfo = propertyInfo.DeclaringType.GetProperty( propertyInfo.Name , bindingFlags );
 
 				if (propertyInfo != null) {
 					// 文字列からフィールドの型に合わせてパースして値をセット

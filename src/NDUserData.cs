@@ -714,17 +714,6 @@ public sealed class NDUserData
             }
         }
 
-        {
-            // Below 80 this returns cat id 1 whatever rank was drawn; the rank draw above still
-            // runs first.
-            int randomIndex = RandomUtility.GetRandom( 100 );
-
-            if ( randomIndex < 80 )
-            {
-                return 1;
-            }
-        }
-
         // 猫抽選
         {
             int randomIndex = RandomUtility.GetRandom( 0, eachRanksList[ lotteryRankIndex - 1 ].Count );

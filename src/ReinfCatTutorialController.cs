@@ -28,7 +28,7 @@ public class ReinfCatTutorialController : MonoBehaviour
 	{
 		this.ndUserData = NDUserData.Instance;
 
-		this.arrowGOPool = new GameObjectPool(tutorialArrowPrefab);
+		this.arrowGOPool = new GameObjectPool(tutorialArrowPrefab, 1);
 	}
 
 	public void CreatedList()

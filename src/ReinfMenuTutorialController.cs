@@ -23,7 +23,7 @@ public class ReinfMenuTutorialController : MonoBehaviour
 	{
 		this.ndUserData = NDUserData.Instance;
 
-		this.arrowGOPool = new GameObjectPool(tutorialArrowPrefab);
+		this.arrowGOPool = new GameObjectPool(tutorialArrowPrefab, 1);
 	}
 
 	public void RunTutorial()

@@ -141,7 +141,7 @@ namespace IxbeVia {
 						// value that is neither a string nor IConvertible fails the unbox with
 						// InvalidCastException.
 						if (val is string) {
-							ElraNor.Logger.LogWarning("intが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("intが文字列で返されています!重くなるよ");
 							return Int32.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToInt32(null);
@@ -151,7 +151,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.UInt:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("uintが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("uintが文字列で返されています!重くなるよ");
 							return UInt32.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToUInt32(null);
@@ -161,7 +161,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Long:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("longが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("longが文字列で返されています!重くなるよ");
 							return Int64.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToInt64(null);
@@ -171,7 +171,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.ULong:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("ulongが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("ulongが文字列で返されています!重くなるよ");
 							return UInt64.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToUInt64(null);
@@ -181,7 +181,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Byte:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("byteが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("byteが文字列で返されています!重くなるよ");
 							return Byte.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToByte(null);
@@ -191,7 +191,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.SByte:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("sbyteが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("sbyteが文字列で返されています!重くなるよ");
 							return SByte.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToSByte(null);
@@ -201,7 +201,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Single:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("singleが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("singleが文字列で返されています!重くなるよ");
 							return Single.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToSingle(null);
@@ -211,7 +211,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Double:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("doubleが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("doubleが文字列で返されています!重くなるよ");
 							return Double.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToDouble(null);
@@ -221,7 +221,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Bool:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("boolが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("boolが文字列で返されています!重くなるよ");
 							return Boolean.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToBoolean(null);
@@ -231,7 +231,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.Short:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("shortが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("shortが文字列で返されています!重くなるよ");
 							return Int16.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToInt16(null);
@@ -241,7 +241,7 @@ namespace IxbeVia {
 				case JsonFieldTypeEnum.UShort:
 					{
 						if (val is string) {
-							ElraNor.Logger.LogWarning("ushortが文字列で返されています!重くなるよ");
+							PEDebug.Logger.LogWarning("ushortが文字列で返されています!重くなるよ");
 							return UInt16.Parse((string)val);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToUInt16(null);
@@ -305,8 +305,8 @@ namespace IxbeVia {
 				throw new InvalidCastException(string.Empty);
 			};
 
-			ElraNor.Test.Assert(self != null, "self == null");
-			ElraNor.Test.Assert(self.GetType() != null, "self.GetType() == null");
+			PEDebug.Test.Assert(self != null, "self == null");
+			PEDebug.Test.Assert(self.GetType() != null, "self.GetType() == null");
 
 			// A null hash leaves all fields untouched and returns null rather than self.
 			if (hash == null) {
@@ -376,14 +376,14 @@ namespace IxbeVia {
 										string msg = string.Format("{0}#{1}[{2}]の型の整合性がとれていません. {3}({4}) を {5} に変換することはできません.(0)",
 										                           self.GetType(), fi.Name, i, listItem, listItem.GetType(),
 										                           valueType);
-										ElraNor.Logger.LogWarning(msg);
+										PEDebug.Logger.LogWarning(msg);
 									}
 								}
 								fieldObj = instanceList;
 							} else {
 								string msg = string.Format("{0}#{1}の型の整合性がとれていません. {2} を {3} に変換することはできません.(1)",
 								                           self.GetType(), fi.Name, name, valueType);
-								ElraNor.Logger.LogWarning(msg);
+								PEDebug.Logger.LogWarning(msg);
 								fieldObj = null;
 							}
 						} else {
@@ -393,11 +393,11 @@ namespace IxbeVia {
 						try {
 							fieldObj = ProcessValue(valueType, valObject);
 						} catch (InvalidCastException e) {
-							ElraNor.Logger.LogError(e.ToString());
+							PEDebug.Logger.LogError(e.ToString());
 							string msg = string.Format("{0}#{1}の型の整合性がとれていません. {2}({3}) を {4} に変換することはできません.(2)",
 							                           self.GetType(), fi.Name, valObject, valObject.GetType(),
 							                           valueType);
-							ElraNor.Logger.LogError(msg);
+							PEDebug.Logger.LogError(msg);
 						}
 					}
 				} else {
@@ -405,7 +405,7 @@ namespace IxbeVia {
 					if (jfa != null && jfa.Optional == true) {
 					} else {
 						var type = fi.FieldType;
-						ElraNor.Logger.LogWarning(string.Format("keyがみつからない. {0}#{1}({2}) as {3}",
+						PEDebug.Logger.LogWarning(string.Format("keyがみつからない. {0}#{1}({2}) as {3}",
 					                                                      self.GetType(), fi.Name, name, type));
 					}
 					fieldObj = null;

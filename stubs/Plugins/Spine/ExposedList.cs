@@ -1,0 +1,18 @@
+// Stand-in for the Spine runtime's ExposedList<T>: a list whose backing array is open to readers.
+using System;
+
+namespace Spine {
+	public class ExposedList<T> {
+		public T[] Items;
+		public int Count;
+
+		public ExposedList (int capacity = 0) {
+			Items = new T[capacity];
+		}
+
+		public void Add (T item) {
+			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
+			Items[Count++] = item;
+		}
+	}
+}

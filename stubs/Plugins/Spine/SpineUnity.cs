@@ -1,0 +1,11 @@
+// Stand-in for spine-unity's SkeletonRenderer and SkeletonUtilityBone components.
+using UnityEngine;
+
+public class SkeletonRenderer : MonoBehaviour {
+	public Spine.Skeleton skeleton;
+}
+
+/// <summary>Ties this transform to the skeleton bone of that name.</summary>
+public class SkeletonUtilityBone : MonoBehaviour {
+	public string boneName;
+}

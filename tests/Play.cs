@@ -1,0 +1,39 @@
+// Drives the game through the player's own host, as a player would: boots, runs frames fast,
+// taps, strokes and reads the screen. The game fixes its save folder once per process (as a
+// phone's app folder is), so every test uses the same folder and a new game empties it first.
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play {
+
+	public static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "nekogame-tests-" + Environment.ProcessId);
+
+	/// <summary>Boots as a new launch of the app; without a save folder given, as a first launch.</summary>
+	public static string Boot(string saveDir = null) {
+		if (saveDir == null && Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+		// 新しいプロセスの起動と同じく、ゲームの常駐データを捨てる
+		NDUserData.DeleteInstance();
+		MasterDB.DeleteInstance();
+		Dialog.DeleteInstance();
+		Host.Start(SaveDir);
+		return SaveDir;
+	}
+
+	public static void Wait(float seconds) {
+		Host.Wait(seconds, false);
+	}
+
+	/// <summary>Taps and fails the test when nothing at path could be tapped.</summary>
+	public static void Tap(string path) {
+		Assert.True(Host.Tap(path), "tap " + path);
+	}
+
+	/// <summary>Quits as the phone would and starts again with the same save folder.</summary>
+	public static void Relaunch(string saveDir) {
+		Host.Quit();
+		Boot(saveDir);
+	}
+}
