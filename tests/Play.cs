@@ -3,6 +3,7 @@
 // phone's app folder is), so every test uses the same folder and a new game empties it first.
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,11 +15,21 @@ public static class Play {
 	/// <summary>Boots as a new launch of the app; without a save folder given, as a first launch.</summary>
 	public static string Boot(string saveDir = null) {
 		if (saveDir == null && Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+		Engine.FilesDir = Path.Combine(SaveDir, "files");
 		// 新しいプロセスの起動と同じく、ゲームの常駐データを捨てる
 		NDUserData.DeleteInstance();
 		MasterDB.DeleteInstance();
 		Dialog.DeleteInstance();
 		Host.Start(SaveDir);
+		return SaveDir;
+	}
+
+	/// <summary>A first launch whose save the game's own NDUserData moves past the tutorial, relaunched at Home.</summary>
+	public static string BootHome() {
+		Boot();
+		NDUserData.Instance.SetTutorialState(Constants.TutorialState.Tutorial_End);
+		Relaunch(SaveDir);
+		Wait(2);
 		return SaveDir;
 	}
 
