@@ -39,13 +39,16 @@ public static class Host {
 	}
 
 	/// <summary>Presses the Button or Toggle at path, else sends a pointer-down to its handlers.</summary>
+	/// <summary>PATH#N taps the N-th of several active objects at that path.</summary>
 	public static bool Tap(string path) {
-		var go = GameObject.Find(path);
+		var go = FindOne(path);
 		if (go == null) return Fail("no active object at " + path);
+		var cover = CoverOf(go);
+		if (cover != null) return Fail("tap on " + path + " stopped by " + Engine.PathOf(cover));
 		var button = go.GetComponent<Button>();
 		var toggle = go.GetComponent<Toggle>();
 		if (button != null) {
-			if (!button.IsInteractable()) return Fail("button not interactable: " + path);
+			if (!button.IsActive() || !button.IsInteractable()) return Fail("button not interactable: " + path);
 			button.onClick.Invoke();
 		} else if (toggle != null) {
 			if (!toggle.IsInteractable()) return Fail("toggle not interactable: " + path);
@@ -64,6 +67,7 @@ public static class Host {
 		int count = 0;
 		Touch(() => {
 			foreach (var go in FindAll(path)) {
+				if (CoverOf(go) != null) continue;
 				foreach (var h in go.GetComponents<IPointerEnterHandler>()) {
 					h.OnPointerEnter(new PointerEventData(EventSystem.current));
 					count++;
@@ -85,6 +89,22 @@ public static class Host {
 	public static void Quit() {
 		Engine.Pause(true);
 		Engine.Quit();
+	}
+
+	private static GameObject FindOne(string path) {
+		int hash = path.LastIndexOf('#');
+		if (hash < 0) return GameObject.Find(path);
+		var all = FindAll(path.Substring(0, hash));
+		int n = int.Parse(path.Substring(hash + 1));
+		return n >= 1 && n <= all.Count ? all[n - 1] : null;
+	}
+
+	/// <summary>The shown cover that a tap on go stops at, if any.</summary>
+	private static GameObject CoverOf(GameObject go) {
+		foreach (var cover in UnityEngine.Object.FindObjectsOfType<Cover>()) {
+			if (cover.Hides(go)) return cover.gameObject;
+		}
+		return null;
 	}
 
 	public static System.Collections.Generic.List<GameObject> FindAll(string path) {
@@ -113,7 +133,7 @@ public static class Host {
 		var image = go.GetComponent<Image>();
 		if (image != null && image.enabled && image.sprite != null) sb.AppendLine(path + ": [" + image.sprite.name + "]");
 		var button = go.GetComponent<Button>();
-		if (button != null) sb.AppendLine(path + ": <button" + (button.IsInteractable() ? "" : ", disabled") + ">");
+		if (button != null) sb.AppendLine(path + ": <button" + (button.IsActive() && button.IsInteractable() ? "" : ", disabled") + ">");
 		var toggle = go.GetComponent<Toggle>();
 		if (toggle != null) sb.AppendLine(path + ": <toggle " + (toggle.isOn ? "on" : "off") + ">");
 		foreach (Transform child in go.transform) Describe(child.gameObject, sb);

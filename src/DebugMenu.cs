@@ -39,9 +39,7 @@ public class DebugMenu : MonoBehaviour
 
 	public void OnPressFuelOneRecovery()
 	{
-		// GetComponent is called on the Find result directly, so the null check only covers a
-		// missing Carton component.
-		var carton = GameObject.Find ("Canvas/UI/Carton").GetComponent<Carton> ();
+		var carton = GameObject.Find ("Canvas/UI/Carton")?.GetComponent<Carton> ();
 		if (carton != null) {
 			carton.AllowanceMagic (1);
 		}
@@ -49,7 +47,7 @@ public class DebugMenu : MonoBehaviour
 
 	public void OnPressFuelRecovery()
 	{
-		var carton = GameObject.Find ("Canvas/UI/Carton").GetComponent<Carton> ();
+		var carton = GameObject.Find ("Canvas/UI/Carton")?.GetComponent<Carton> ();
 		if (carton != null) {
 			carton.RecoveryMagic ();
 		}
@@ -57,7 +55,7 @@ public class DebugMenu : MonoBehaviour
 
 	public void OnPressFuelEmpty()
 	{
-		var carton = GameObject.Find ("Canvas/UI/Carton").GetComponent<Carton> ();
+		var carton = GameObject.Find ("Canvas/UI/Carton")?.GetComponent<Carton> ();
 		if (carton != null) {
 			carton.EmptyMagic ();
 		}

@@ -308,6 +308,8 @@ public class FeverController : MonoBehaviour
             feverMove.MoveFlgChange();
         }
         butterflyObj.SetActive(false);
+        // デバッグメニューから出した蝶でも、白飛びの背景がフィーバーに切り替わるように
+        currentFeverState = FeverState.AppearanceFeverObject;
 
         StartCoroutine(OnPressFeverObjCoroutine());
 

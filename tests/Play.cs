@@ -25,9 +25,10 @@ public static class Play {
 	}
 
 	/// <summary>A first launch whose save the game's own NDUserData moves past the tutorial, relaunched at Home.</summary>
-	public static string BootHome() {
+	public static string BootHome(Action<NDUserData> prepare = null) {
 		Boot();
 		NDUserData.Instance.SetTutorialState(Constants.TutorialState.Tutorial_End);
+		prepare?.Invoke(NDUserData.Instance);
 		Relaunch(SaveDir);
 		Wait(2);
 		return SaveDir;

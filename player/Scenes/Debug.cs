@@ -12,8 +12,9 @@ public static partial class Scenes {
 	/// </summary>
 	private static void BuildDebugMenu(GameObject commons) {
 		var root = Build.Node("Debug", commons);
-		var menu = Build.Node<DebugMenu>("DebugMenu", root);
+		DebugMenu menu = null;
 		Build.Text(Build.Button(root, "DebugButton", () => menu.gameObject.SetActive(true)).gameObject, "Text", "Debug");
+		menu = Build.Node<DebugMenu>("DebugMenu", root);
 		var grid = Build.Node<GridLayoutGroup>("Buttons", menu.gameObject);
 		grid.cellSize = new Vector2(200, 80);
 		grid.spacing = new Vector2(10, 10);

@@ -65,6 +65,7 @@ public static partial class Scenes {
 		Build.Set(stars, "starImageArray", starImages);
 		Build.Set(stars, "onImage", Placeholder("star_on"));
 		Build.Set(stars, "offImage", Placeholder("star_off"));
+		Build.Set(detail, "rankStarView", stars);
 		Build.Text(Build.Button(d, "PrevButton", detail.OnPrevButton).gameObject, "Text", "◀");
 		Build.Text(Build.Button(d, "NextButton", detail.OnNextButton).gameObject, "Text", "▶");
 		Build.Text(Build.Button(d, "CloseButton", detail.OnCloseButton).gameObject, "Text", "×");

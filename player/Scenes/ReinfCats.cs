@@ -27,9 +27,11 @@ public static partial class Scenes {
 			Build.Set(detail, field, Build.Text(line, "Text"));
 		}
 		var buttons = Build.Node("Button", window);
-		Build.Text(Build.Button(buttons, "OkButton", detail.OnPressOKButton).gameObject, "Text", "魔法をかける");
+		var ok = Build.Button(buttons, "OkButton", detail.OnPressOKButton);
+		Build.Text(ok.gameObject, "Text", "魔法をかける");
 		foreach (var (field, name, text) in new[] { ("notEnoughMoney", "NotEnoughMoney", "NPが足りません"), ("notEnoughGetCat", "NotEnoughGetCat", "ねこが足りません") }) {
 			var warning = Build.Image(buttons, name).gameObject;
+			Build.Covers(warning, ok.gameObject);
 			Build.Text(warning, "Text", text);
 			Build.Set(detail, field, warning);
 		}
@@ -38,7 +40,7 @@ public static partial class Scenes {
 		detail.gameObject.SetActive(false);
 
 		var tutorial = Build.Node<ReinfCatTutorialController>("TutorialController", canvas);
-		Build.Set(tutorial, "tutorialArrowPrefab", ReinfArrowPrefab());
+		Build.Set(tutorial, "tutorialArrowPrefab", TutorialArrowPrefab());
 		Build.Set(tutorial, "arrowParentRectTransform", Build.Node("ArrowParent", canvas).transform);
 		var box = Build.Image(canvas, "MessageBox").gameObject.AddComponent<TutorialMessageBox>();
 		((RectTransform)box.transform).sizeDelta = new Vector2(560, 180);
@@ -73,7 +75,6 @@ public static partial class Scenes {
 		var levels = new LevelController[10];
 		for (int i = 0; i < levels.Length; i++) {
 			var button = Build.Button(levelList, "Level" + (i + 1), cell.OnPressLevelButton);
-			Build.Text(button.gameObject, "Text", (i + 1).ToString());
 			levels[i] = button.gameObject.AddComponent<LevelController>();
 			foreach (var (field, name) in new[] { ("lockObj", "Lock"), ("checkObj", "Check"), ("attentionOpj", "Attention") }) {
 				var mark = Build.Image(button.gameObject, name);

@@ -23,8 +23,10 @@ public static partial class Scenes {
 		Build.Set(detail, "titleText", Build.Text(window, "Title"));
 		Build.Set(detail, "infoText", Build.Text(window, "Info"));
 		Build.Set(detail, "moneyText", Build.Text(window, "Money", "0NP"));
-		Build.Text(Build.Button(window, "OKButton", detail.OnPressOKButton).gameObject, "Text", "魔法をかける");
+		var ok = Build.Button(window, "OKButton", detail.OnPressOKButton);
+		Build.Text(ok.gameObject, "Text", "魔法をかける");
 		var ng = Build.Button(window, "NGButton");
+		Build.Covers(ng.gameObject, ok.gameObject);
 		ng.interactable = false;
 		Build.Text(ng.gameObject, "Text", "NPが足りません");
 		Build.Set(detail, "ngButton", ng.gameObject);
@@ -33,7 +35,7 @@ public static partial class Scenes {
 		detail.gameObject.SetActive(false);
 
 		var tutorial = Build.Node<ReinfForestTutorialController>("TutorialController", canvas);
-		Build.Set(tutorial, "tutorialArrowPrefab", ReinfArrowPrefab());
+		Build.Set(tutorial, "tutorialArrowPrefab", TutorialArrowPrefab());
 		Build.Set(tutorial, "arrowParentRectTransform", Build.Node("ArrowParent", canvas).transform);
 		Build.Set(tutorial, "exitButtonRectTransform", close.transform);
 		Build.Set(list, "rForestTutorialController", tutorial);
@@ -46,9 +48,11 @@ public static partial class Scenes {
 	private static GameObject BuildForestCell() {
 		var cell = Build.Node<ReinfocementForestLisViewCell>("ForestCell");
 		var go = cell.gameObject;
-		Build.Set(cell, "thumbObj", Build.Button(go, "Thumb", cell.OnPushButton).GetComponent<Image>());
+		var thumb = Build.Button(go, "Thumb", cell.OnPushButton);
+		Build.Set(cell, "thumbObj", thumb.GetComponent<Image>());
 		foreach (var (field, name) in new[] { ("lockObj", "Lock"), ("attentionObj", "AttentionBadge") }) {
 			var mark = Build.Image(go, name);
+			if (name == "Lock") Build.Covers(mark.gameObject, thumb.gameObject);
 			mark.sprite = Placeholder(name.ToLower());
 			Build.Set(cell, field, mark.gameObject);
 		}

@@ -11,13 +11,13 @@ public static partial class Scenes {
 		var canvas = ReinfCanvas("強化");
 		var forest = ReinfLock(Build.Button(canvas, "ForestButton", receiver.OnPressForestButton), TS.Tutorial_7_ReinfForest_Start);
 		Build.Text(forest.gameObject, "Text", "森に魔法をかける");
-		Build.Set(Build.Image(forest.gameObject, "AttentionBadge").gameObject.AddComponent<AttentionBadge>(), "reinforcementForest", true);
+		ReinfBadge(forest, "reinforcementForest");
 		var cat = ReinfLock(Build.Button(canvas, "CatButton", receiver.OnPressCatButton), TS.Tutorial_4_ReinfCat_Start);
 		Build.Text(cat.gameObject, "Text", "ねこに魔法をかける");
-		Build.Set(Build.Image(cat.gameObject, "AttentionBadge").gameObject.AddComponent<AttentionBadge>(), "reinforcementCat", true);
+		ReinfBadge(cat, "reinforcementCat");
 		ReinfCloseButton(canvas, receiver.OnPressCloseButton);
 		var tutorial = Build.Node<ReinfMenuTutorialController>("TutorialController", canvas);
-		Build.Set(tutorial, "tutorialArrowPrefab", ReinfArrowPrefab());
+		Build.Set(tutorial, "tutorialArrowPrefab", TutorialArrowPrefab());
 		Build.Set(tutorial, "arrowParentRectTransform", Build.Node("ArrowParent", canvas).transform);
 		Build.Set(tutorial, "forestButtonRectTransform", forest.transform);
 		Build.Set(tutorial, "catButtonRectTransform", cat.transform);
@@ -38,17 +38,16 @@ public static partial class Scenes {
 		return button;
 	}
 
+	/// <summary>The "!" on a menu button, shown while that upgrade is affordable.</summary>
+	private static void ReinfBadge(Button button, string kind) {
+		var badge = Build.Image(button.gameObject, "AttentionBadge");
+		badge.sprite = Placeholder("attention");
+		Build.Set(badge.gameObject.AddComponent<AttentionBadge>(), kind, true);
+	}
+
 	private static Button ReinfCloseButton(GameObject parent, System.Action onClick, params TS[] opens) {
 		var close = ReinfLock(Build.Button(parent, "CloseButton", onClick), opens);
 		Build.Text(close.gameObject, "Text", "×");
 		return close;
-	}
-
-	private static GameObject ReinfArrowPrefab() {
-		return Engine.Prefab(() => {
-			var arrow = Build.Image(null, "TutorialArrow");
-			arrow.sprite = Placeholder("arrow");
-			return arrow.gameObject.AddComponent<TutorialArrow>().gameObject;
-		});
 	}
 }

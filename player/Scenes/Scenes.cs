@@ -18,6 +18,16 @@ public static partial class Scenes {
 		Engine.RegisterScene(Constants.SceneNames.ReinfMenu, BuildReinfMenu);
 		Engine.RegisterScene(Constants.SceneNames.ReinfCats, BuildReinfCats);
 		Engine.RegisterScene(Constants.SceneNames.ReinfForest, BuildReinfForest);
+		Engine.RegisterScene(Constants.SceneNames.Home, BuildHome);
+		// A folder of sprites (SpriteGroups/..., a forest's folder) loads as a SpriteGroup holding them.
+		Engine.PrefabResolver = path => {
+			if (!System.IO.Directory.Exists(System.IO.Path.Combine(Engine.ResourcesRoot, path))) return null;
+			var sprites = Resources.LoadAll<Sprite>(path);
+			if (sprites.Length == 0) return null;
+			var group = new GameObject(System.IO.Path.GetFileName(path)).AddComponent<SpriteGroup>();
+			Build.Set(group, "sprites", sprites);
+			return group.gameObject;
+		};
 	}
 
 	/// <summary>
@@ -28,12 +38,16 @@ public static partial class Scenes {
 		var commons = Build.Node("Commons");
 		var fronts = Build.Node("Fronts", commons);
 		var dialogs = Build.Node("Dialogs", fronts);
-		Build.Image(dialogs, "Panel").gameObject.AddComponent<BlockingSheet>();
+		var panel = Build.Image(dialogs, "Panel").gameObject;
+		panel.AddComponent<BlockingSheet>();
 		BuildDebugMenu(commons);
-		Build.Image(fronts, "WaitingView").gameObject.AddComponent<WaitingView>();
+		var waiting = Build.Image(fronts, "WaitingView").gameObject;
+		waiting.AddComponent<WaitingView>();
 		var fade = Build.Image(fronts, "FadeView");
 		fade.color = Color.black;
 		fade.gameObject.AddComponent<FadeView>();
+		// 表示中のパネル・待機画面・フェードはその下へのタップを止める
+		foreach (var cover in new[] { panel, waiting, fade.gameObject }) Build.Covers(cover);
 		var boot = new GameObject("AppBoot").AddComponent<AppBoot>();
 		Build.Set(boot, "commons", commons);
 	}

@@ -1,0 +1,241 @@
+// Issue 8: the debug menu's tools, the dialog queue, Spine's RotateTimeline and the kinematic shadow.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Spine;
+using UnityEngine;
+using Xunit;
+
+public class DebugTests {
+
+	const string Menu = "/Commons/Debug/DebugMenu/Buttons/", Dialogs = "/Commons/Fronts/Dialogs/";
+
+	static void Press(params string[] buttons) {
+		foreach (var b in buttons) Play.Tap(Menu + b + "Button");
+	}
+
+	static string Captured(Action act) {
+		var was = Console.Error;
+		var sw = new StringWriter();
+		Console.SetError(sw);
+		try { act(); } finally { Console.SetError(was); }
+		return sw.ToString();
+	}
+
+	[Fact]
+	public void DebugMenuToolsDoWhatTheySay() {
+		var dir = Play.BootHome();
+		var nd = NDUserData.Instance;
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("ZeroNP", "AddNP");
+		Assert.Equal(999999999, nd.GetMoney());
+		Press("HalfNP");
+		Assert.Equal(500000000, nd.GetMoney());
+		Press("2TimesNP", "10TimesNP");
+		Assert.Equal(10000000000, nd.GetMoney());
+		long cats = nd.GetAcquisitionCatCount(1);
+		Press("CatCountPlus");
+		Assert.Equal(cats + 10, nd.GetAcquisitionCatCount(1));
+		Press("FuelEmpty", "FuelOneRecovery");
+		Assert.Equal(1, nd.GetLastMagic());
+		Press("FuelRecovery", "FuelOneRecovery");
+		Assert.Equal(100, nd.GetLastMagic());
+		Press("FeverButterfly");
+		Assert.NotNull(GameObject.Find("/Canvas/FeverButterfly"));
+		Press("InitType2");
+		Assert.Equal(2, nd.initType);
+		Assert.Contains("InitType1Button: <button>", Host.Show());
+		Assert.Contains("InitType2Button: <button, disabled>", Host.Show());
+		string ads = Captured(() => { Press("InAdTest", "AdfuriTest"); Play.Wait(0.2f); });
+		Assert.Contains("[Ad] interstitial shown", ads);
+		Assert.Contains("[Movie] reward movie played", ads);
+		Press("Fps");
+		Play.Wait(2);
+		Assert.Matches("^fps 3[01]$", GameObject.Find("FpsView/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Press("Log");
+		var page = GameObject.Find("LogView/PageTextField").GetComponent<UnityEngine.UI.Text>();
+		var newest = System.Text.RegularExpressions.Regex.Match(page.text, @"^(\d+)/\1\n");
+		Assert.True(newest.Success, page.text);
+		Play.Tap("LogView/UpButton");
+		Assert.StartsWith((int.Parse(newest.Groups[1].Value) - 1) + "/", page.text);
+		Press("ZeroNP", "AddNP", "Restart");
+		Play.Wait(3);
+		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
+		Assert.Equal(999999999, NDUserData.Instance.GetMoney());
+		Assert.Null(GameObject.Find("DebugMenu"));
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("Reset");
+		Play.Wait(3);
+		Assert.Equal(Constants.SceneNames.Opening, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void NpToolsStayWithinTheCap() {
+		Play.BootHome();
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("AddNP", "10TimesNP", "10TimesNP", "10TimesNP", "10TimesNP");
+		Assert.Equal(999999999999, NDUserData.Instance.GetMoney());
+		Press("ZeroNP", "HalfNP");
+		Assert.Equal(0, NDUserData.Instance.GetMoney());
+	}
+
+	[Fact]
+	public void MagicToolsDoNothingOffHome() {
+		Play.Boot();
+		int magic = NDUserData.Instance.GetLastMagic();
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("FuelOneRecovery", "FuelRecovery", "FuelEmpty");
+		Assert.Equal(magic, NDUserData.Instance.GetLastMagic());
+	}
+
+	[Fact]
+	public void LogViewKeepsTheNewestFiftyAndWraps() {
+		Play.Boot();
+		for (int i = 0; i < 60; i++) Debug.Log("message " + i);
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("Log");
+		var text = GameObject.Find("LogView/Frame/Text").GetComponent<UnityEngine.UI.Text>();
+		Assert.StartsWith("50/50\n", GameObject.Find("LogView/PageTextField").GetComponent<UnityEngine.UI.Text>().text);
+		Play.Tap("LogView/SimpleToggle");
+		Assert.EndsWith(" Log message 59", text.text);
+		Play.Tap("LogView/DownButton");
+		Assert.EndsWith(" Log message 10", text.text);
+		Play.Tap("LogView/SimpleToggle");
+	}
+
+	[Fact]
+	public void DialogsShowOneAtATimeSizedToTheirMessages() {
+		Play.Boot();
+		var calls = new List<string>();
+		Dialog.Show<OkDialog>(new OkDialog.Arguments("Hi", () => calls.Add("ok")));
+		Dialog.Show<YesNoDialog>(new YesNoDialog.Arguments("Start the fever\nnow?", "Sure", "Never",
+			() => calls.Add("finish 1"), v => calls.Add("select 1 " + v)));
+		Dialog.Show<YesNoDialog>(new YesNoDialog.Arguments(new string('x', 50) + "\n\n\n\n\n\n\n\n\n\n\nend",
+			() => calls.Add("finish 2"), v => calls.Add("select 2 " + v)));
+		Play.Wait(1);
+		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
+		Assert.Equal((300, 200), Size("OkDialog(Clone)"));
+		Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
+		Assert.Contains(Dialogs + "OkDialog(Clone)/Text: \"Hi\"", "/" + Host.Show().Replace("\n", "\n/"));
+		Play.Tap(Dialogs + "OkDialog(Clone)/Button");
+		Play.Wait(1);
+		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
+		Assert.Equal((330, 212), Size("YesNoDialog(Clone)"));
+		Assert.Equal("Sure", GameObject.Find("YesNoDialog(Clone)/YesButton/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Play.Tap(Dialogs + "YesNoDialog(Clone)/YesButton");
+		Play.Wait(1);
+		Assert.Equal((700, 500), Size("YesNoDialog(Clone)"));
+		Play.Tap(Dialogs + "YesNoDialog(Clone)/NoButton");
+		Play.Wait(1);
+		Assert.Equal(new[] { "ok", "select 1 Yes", "finish 1", "select 2 No", "finish 2" }, calls);
+		Assert.Null(GameObject.Find(Dialogs + "Panel"));
+		Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
+	}
+
+	static (int, int) Size(string dialog) {
+		var size = ((RectTransform)GameObject.Find(Dialogs + dialog).transform).sizeDelta;
+		return (Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));
+	}
+
+	[Fact]
+	public void RestartDropsQueuedDialogs() {
+		Play.BootHome();
+		int called = 0;
+		Dialog.Show<OkDialog>(new OkDialog.Arguments("first", () => called++));
+		Dialog.Show<OkDialog>(new OkDialog.Arguments("queued", () => called++));
+		Play.Tap("/Commons/Debug/DebugButton");
+		Press("Restart");
+		Play.Wait(3);
+		Assert.Null(GameObject.Find("OkDialog(Clone)"));
+		Dialog.Show<OkDialog>(new OkDialog.Arguments("after"));
+		Play.Wait(1);
+		Assert.Equal("after", GameObject.Find("OkDialog(Clone)/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
+		Assert.Equal(0, called);
+	}
+
+	[Fact]
+	public void RotateTimelineTurnsFromSetupByTheShorterArc() {
+		var bone = new Bone(new BoneData("arm") { rotation = 10 });
+		var skeleton = new Skeleton();
+		skeleton.bones.Add(bone);
+		var timeline = new RotateTimeline(3) { BoneIndex = 0 };
+		timeline.SetFrame(0, 1, 350);
+		timeline.SetFrame(1, 2, 30);
+		timeline.SetFrame(2, 3, 120);
+		float At(float time, float alpha = 1, float from = 10) {
+			bone.rotation = from;
+			timeline.Apply(skeleton, 0, time, null, alpha);
+			return bone.rotation;
+		}
+		Assert.Equal(10, At(0.5f));
+		Assert.Equal(0, At(1), 3);
+		Assert.Equal(20, At(1.5f), 3);
+		Assert.Equal(85, At(2.5f), 3);
+		Assert.Equal(130, At(4), 3);
+		Assert.Equal(70, At(4, 0.5f), 3);
+		Assert.Equal(375, At(2, 0.5f, 350), 3);
+	}
+
+	[Fact]
+	public void RotateTimelineFollowsTheKeysCurve() {
+		var bone = new Bone(new BoneData("arm"));
+		var skeleton = new Skeleton();
+		skeleton.bones.Add(bone);
+		var timeline = new RotateTimeline(2);
+		timeline.SetFrame(0, 0, 0);
+		timeline.SetFrame(1, 1, 100);
+		timeline.SetStepped(0);
+		timeline.Apply(skeleton, 0, 0.9f, null, 1);
+		Assert.Equal(0, bone.rotation, 3);
+		timeline.SetCurve(0, 0.5f, 0, 0.5f, 1);
+		timeline.Apply(skeleton, 0, 0.5f, null, 1);
+		Assert.Equal(50, bone.rotation, 3);
+		bone.rotation = 0;
+		timeline.Apply(skeleton, 0, 0.25f, null, 1);
+		Assert.InRange(bone.rotation, 1, 24);
+	}
+
+	[Fact]
+	public void KinematicShadowCopiesPosesBackFromItsHiddenCopy() {
+		Engine.Reset();
+		var skeleton = new GameObject("Skeleton");
+		GameObject Bone(string name, GameObject parent) {
+			var go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			go.AddComponent<SkeletonUtilityBone>().boneName = name.ToLower();
+			return go;
+		}
+		var root = Bone("Root", skeleton);
+		root.transform.localScale = Vector3.one * 2;
+		root.AddComponent<Rigidbody>();
+		root.AddComponent<SkeletonUtilityKinematicShadow>();
+		var arm = Bone("Arm", root);
+		arm.AddComponent<Rigidbody>();
+		arm.AddComponent<Joint>().connectedAnchor = Vector3.one;
+		arm.AddComponent<Collider>();
+		var tail = Bone("Tail", root);
+		Engine.Step(0.02f);
+		Engine.Step(0.02f);
+		var copy = skeleton.transform.Find("Root(Clone)");
+		Assert.Equal(HideFlags.HideInHierarchy, copy.gameObject.hideFlags);
+		Assert.Null(copy.GetComponent<SkeletonUtilityKinematicShadow>());
+		Assert.Empty(copy.GetComponentsInChildren<SkeletonUtilityBone>());
+		Assert.Equal(2, copy.GetComponentsInChildren<Rigidbody>().Length);
+		Assert.Equal(Vector3.one * 2, copy.GetComponentInChildren<Joint>().connectedAnchor);
+		Assert.Empty(root.GetComponentsInChildren<Rigidbody>());
+		Assert.Empty(root.GetComponentsInChildren<Joint>());
+		Assert.Empty(root.GetComponentsInChildren<Collider>());
+		Assert.Equal(3, root.GetComponentsInChildren<SkeletonUtilityBone>().Length);
+
+		copy.Find("Arm").localPosition = new Vector3(1, 2, 3);
+		copy.Find("Arm").localRotation = Quaternion.Euler(0, 0, 30);
+		copy.Find("Tail").localPosition = new Vector3(5, 5, 5);
+		root.transform.position = new Vector3(4, 0, 0);
+		Engine.Step(0.02f);
+		Assert.Equal(new Vector3(1, 2, 3), arm.transform.localPosition);
+		Assert.Equal(30, arm.transform.localEulerAngles.z, 3);
+		Assert.Equal(Vector3.zero, tail.transform.localPosition);
+		Assert.Equal(new Vector3(4, 0, 0), copy.GetComponent<Rigidbody>().position);
+	}
+}
