@@ -49,10 +49,10 @@ public static class Host {
 		var toggle = go.GetComponent<Toggle>();
 		if (button != null) {
 			if (!button.IsActive() || !button.IsInteractable()) return Fail("button not interactable: " + path);
-			button.onClick.Invoke();
+			Touch(() => button.onClick.Invoke());
 		} else if (toggle != null) {
 			if (!toggle.IsInteractable()) return Fail("toggle not interactable: " + path);
-			toggle.isOn = !toggle.isOn;
+			Touch(() => toggle.isOn = !toggle.isOn);
 		} else {
 			var handlers = go.GetComponents<IPointerDownHandler>();
 			if (handlers.Length == 0) return Fail("nothing to tap at " + path);
@@ -120,9 +120,12 @@ public static class Host {
 		foreach (Transform child in go.transform) Collect(child.gameObject, path, found);
 	}
 
+	/// <summary>Runs a finger's event as the event system does: one touch held, a handler's exception logged.</summary>
 	private static void Touch(Action action) {
 		Engine.TouchCount = 1;
-		try { action(); } finally { Engine.TouchCount = 0; }
+		try { action(); }
+		catch (Exception e) { Debug.LogException(e is System.Reflection.TargetInvocationException t ? t.InnerException : e); }
+		finally { Engine.TouchCount = 0; }
 	}
 
 	private static void Describe(GameObject go, StringBuilder sb) {

@@ -5,6 +5,7 @@ using System.IO;
 using Spine;
 using UnityEngine;
 using Xunit;
+using Text = UnityEngine.UI.Text;
 
 public class DebugTests {
 
@@ -24,7 +25,7 @@ public class DebugTests {
 
 	[Fact]
 	public void DebugMenuToolsDoWhatTheySay() {
-		var dir = Play.BootHome();
+		Play.BootHome();
 		var nd = NDUserData.Instance;
 		Play.Tap("/Commons/Debug/DebugButton");
 		Press("ZeroNP", "AddNP");
@@ -51,9 +52,9 @@ public class DebugTests {
 		Assert.Contains("[Movie] reward movie played", ads);
 		Press("Fps");
 		Play.Wait(2);
-		Assert.Matches("^fps 3[01]$", GameObject.Find("FpsView/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Matches("^fps 3[01]$", GameObject.Find("FpsView/Text").GetComponent<Text>().text);
 		Press("Log");
-		var page = GameObject.Find("LogView/PageTextField").GetComponent<UnityEngine.UI.Text>();
+		var page = GameObject.Find("LogView/PageTextField").GetComponent<Text>();
 		var newest = System.Text.RegularExpressions.Regex.Match(page.text, @"^(\d+)/\1\n");
 		Assert.True(newest.Success, page.text);
 		Play.Tap("LogView/UpButton");
@@ -94,8 +95,8 @@ public class DebugTests {
 		for (int i = 0; i < 60; i++) Debug.Log("message " + i);
 		Play.Tap("/Commons/Debug/DebugButton");
 		Press("Log");
-		var text = GameObject.Find("LogView/Frame/Text").GetComponent<UnityEngine.UI.Text>();
-		Assert.StartsWith("50/50\n", GameObject.Find("LogView/PageTextField").GetComponent<UnityEngine.UI.Text>().text);
+		var text = GameObject.Find("LogView/Frame/Text").GetComponent<Text>();
+		Assert.StartsWith("50/50\n", GameObject.Find("LogView/PageTextField").GetComponent<Text>().text);
 		Play.Tap("LogView/SimpleToggle");
 		Assert.EndsWith(" Log message 59", text.text);
 		Play.Tap("LogView/DownButton");
@@ -116,12 +117,12 @@ public class DebugTests {
 		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
 		Assert.Equal((300, 200), Size("OkDialog(Clone)"));
 		Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
-		Assert.Contains(Dialogs + "OkDialog(Clone)/Text: \"Hi\"", "/" + Host.Show().Replace("\n", "\n/"));
+		Assert.Contains("Dialogs/OkDialog(Clone)/Text: \"Hi\"", Host.Show());
 		Play.Tap(Dialogs + "OkDialog(Clone)/Button");
 		Play.Wait(1);
 		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
 		Assert.Equal((330, 212), Size("YesNoDialog(Clone)"));
-		Assert.Equal("Sure", GameObject.Find("YesNoDialog(Clone)/YesButton/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Sure", GameObject.Find("YesNoDialog(Clone)/YesButton/Text").GetComponent<Text>().text);
 		Play.Tap(Dialogs + "YesNoDialog(Clone)/YesButton");
 		Play.Wait(1);
 		Assert.Equal((700, 500), Size("YesNoDialog(Clone)"));
@@ -149,7 +150,7 @@ public class DebugTests {
 		Assert.Null(GameObject.Find("OkDialog(Clone)"));
 		Dialog.Show<OkDialog>(new OkDialog.Arguments("after"));
 		Play.Wait(1);
-		Assert.Equal("after", GameObject.Find("OkDialog(Clone)/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("after", GameObject.Find("OkDialog(Clone)/Text").GetComponent<Text>().text);
 		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
 		Assert.Equal(0, called);
 	}
@@ -193,7 +194,7 @@ public class DebugTests {
 		Assert.Equal(50, bone.rotation, 3);
 		bone.rotation = 0;
 		timeline.Apply(skeleton, 0, 0.25f, null, 1);
-		Assert.InRange(bone.rotation, 1, 24);
+		Assert.InRange(bone.rotation, 5, 15);
 	}
 
 	[Fact]

@@ -47,6 +47,7 @@ public class HomeTests {
 	public void CartonCatsComeFromTheCurrentForest() {
 		Play.BootHome(d => { d.SetUnlockLocation(2); d.SetCurrentLocation(2); });
 		for (int i = 0; i < 10; i++) Play.Tap(Carton);
+		Assert.Equal(10, Cats);
 		var table = MasterDB.Instance.CatTable;
 		Assert.All(Host.FindAll("Canvas/CatCage/Cat"), cat => Assert.Equal(2, table.FindByPrimaryKey(cat.GetComponent<CatController>().GetCatId()).ForestID));
 	}

@@ -20,7 +20,6 @@ public static partial class Scenes {
 		grid.spacing = new Vector2(10, 10);
 		grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
 		grid.constraintCount = 3;
-		var buttons = grid.gameObject;
 		foreach (var (label, press) in new (string, Action)[] {
 			("Close", menu.OnPressClose), ("Restart", menu.OnPressRestart), ("Tutorial restart", menu.OnPressReset),
 			("FPS", menu.OnPressFps), ("Log", menu.OnPressLog), ("Magic +1", menu.OnPressFuelOneRecovery),
@@ -29,7 +28,7 @@ public static partial class Scenes {
 			("NP /2", menu.OnPressHalfNP), ("NP 0", menu.OnPressZeroNP), ("Cats +10", menu.OnPressCatCountPlus),
 			("Butterfly", menu.OnPressFeverButterfly), ("Lottery 1", menu.OnPressInitType1), ("Lottery 2", menu.OnPressInitType2),
 			("Interstitial", menu.OnPressInAdTest), ("Movie", menu.OnPressAdfuriTest) }) {
-			Build.Text(Build.Button(buttons, press.Method.Name.Substring("OnPress".Length) + "Button", press).gameObject, "Text", label);
+			Build.Text(Build.Button(grid.gameObject, press.Method.Name.Substring("OnPress".Length) + "Button", press).gameObject, "Text", label);
 		}
 		Build.Text(menu.gameObject, "DeviceToken").gameObject.AddComponent<DeviceTokenView>();
 

@@ -97,6 +97,8 @@ public static partial class Scenes {
 		var fever = Build.Node<FeverController>("FeverController", c);
 		butterfly.onClick.AddListener(fever.OnPressFeverObj);
 		var tutorial = Build.Node<HomeTutorialController>("TutorialController", c);
+		// The new-cat window, the tutorial's touch screen and the whiteout lie over the whole screen.
+		foreach (var cover in new[] { w, touch.gameObject, whiteout.gameObject }) Build.Covers(cover);
 		foreach (var go in new[] { flash.gameObject, cloud.gameObject, butterfly.gameObject, logo.gameObject, w, box.gameObject, touch.gameObject, whiteout.gameObject }) {
 			go.SetActive(false);
 		}
