@@ -38,9 +38,18 @@ public static class Host {
 		}
 	}
 
-	/// <summary>Presses the Button or Toggle at path, else sends a pointer-down to its handlers.</summary>
-	/// <summary>PATH#N taps the N-th of several active objects at that path.</summary>
+	/// <summary>
+	/// Presses the Button or Toggle at path, else sends a pointer-down to its handlers, in the next
+	/// frame's input slot, and lets the frame after it run. PATH#N taps the N-th of several active objects at that path.
+	/// </summary>
 	public static bool Tap(string path) {
+		bool done = false;
+		Engine.Step(FrameTime, () => done = TapNow(path));
+		Engine.Step(FrameTime);
+		return done;
+	}
+
+	private static bool TapNow(string path) {
 		var go = FindOne(path);
 		if (go == null) return Fail("no active object at " + path);
 		var cover = CoverOf(go);
@@ -58,14 +67,13 @@ public static class Host {
 			if (handlers.Length == 0) return Fail("nothing to tap at " + path);
 			Touch(() => { foreach (var h in handlers) h.OnPointerDown(new PointerEventData(EventSystem.current)); });
 		}
-		Engine.Step(FrameTime);
 		return true;
 	}
 
 	/// <summary>A finger passing over every active object at path: pointer-enter to each.</summary>
 	public static bool Swipe(string path) {
 		int count = 0;
-		Touch(() => {
+		Engine.Step(FrameTime, () => Touch(() => {
 			foreach (var go in FindAll(path)) {
 				if (CoverOf(go) != null) continue;
 				foreach (var h in go.GetComponents<IPointerEnterHandler>()) {
@@ -73,7 +81,7 @@ public static class Host {
 					count++;
 				}
 			}
-		});
+		}));
 		Engine.Step(FrameTime);
 		return count > 0 || Fail("nothing to swipe at " + path);
 	}

@@ -514,10 +514,11 @@ public class FeverController : MonoBehaviour
             Share.isShare = false;
             
             // Only the first share of a calendar day summons the butterfly; an already visible
-            // butterfly does not use up the day.
-            if (currentFeverState != FeverState.AppearanceFeverObject && CheckingShareToday())
+            // butterfly or a running fever does not use up the day.
+            if (currentFeverState == FeverState.NotFever && CheckingShareToday())
             {
                 currentFeverState = FeverState.AppearanceFeverObject;
+                ndUserData.SetFeverState((int)currentFeverState);
                 Debug.Log("" + currentFeverState);
                 butterflyObj.SetActive(true);
                 // A successful share sets the next random roll 20 s away.

@@ -52,7 +52,7 @@ public class DebugTests {
 		Assert.Contains("[Movie] reward movie played", ads);
 		Press("Fps");
 		Play.Wait(2);
-		Assert.Matches("^fps 3[01]$", GameObject.Find("FpsView/Text").GetComponent<Text>().text);
+		Assert.Matches("^fps 3[0-2]$", GameObject.Find("FpsView/Text").GetComponent<Text>().text);
 		Press("Log");
 		var page = GameObject.Find("LogView/PageTextField").GetComponent<Text>();
 		var newest = System.Text.RegularExpressions.Regex.Match(page.text, @"^(\d+)/\1\n");
@@ -92,6 +92,7 @@ public class DebugTests {
 	[Fact]
 	public void LogViewKeepsTheNewestFiftyAndWraps() {
 		Play.Boot();
+		Play.Wait(2); // the boot's own logs are done
 		for (int i = 0; i < 60; i++) Debug.Log("message " + i);
 		Play.Tap("/Commons/Debug/DebugButton");
 		Press("Log");

@@ -12,6 +12,7 @@ public static partial class Scenes {
 			root.AddComponent<Capture>();
 			var window = Build.Node<ShareWindow>("ShareWindow", root);
 			var w = window.gameObject;
+			Build.Covers(w);
 			var capture = Build.Image(w, "CaptureImage");
 			capture.rectTransform.sizeDelta = new Vector2(320, 568);
 			Build.Set(window, "captureImage", capture);

@@ -58,13 +58,15 @@ namespace UnityEngine
 			return s;
 		}
 
-		public static void Step(float deltaTime)
+		/// <summary>One frame; input (the host's touches) is handled after Start, where the event system's Update would.</summary>
+		public static void Step(float deltaTime, Action input = null)
 		{
 			Time.Advance(deltaTime);
 			var starts = startQueue.ToList();
 			startQueue.Clear();
 			foreach (var b in starts)
 				if (!b.destroyed && b.onEnabled && !b.started) { b.started = true; Call(b, "Start"); }
+			input?.Invoke();
 			CallAll("FixedUpdate");
 			foreach (var b in behaviours.ToList())
 				if (b is Animator a && a.onEnabled && !a.destroyed) a.Advance(Time.deltaTime);
