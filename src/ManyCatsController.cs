@@ -109,12 +109,15 @@ public class ManyCatsController : MonoBehaviour {
 	private int DrawCatId()
 	{
 		if (ndUserData.GetTutorialState() == Constants.TutorialState.Tutorial_5_NewCat_Maturity) {
+			// 図鑑にない猫を、できれば今の森から選ぶ
 			List<CatMasterRecord> list = MasterDB.Instance.CatTable.Find(delegate (CatMasterRecord r) {
-				return r.ForestID == ndUserData.GetCurrentLocation() && !r.CatName.Equals("review") && !ndUserData.GetCatBookInfo().ContainsKey(r.Id);
+				return !r.CatName.Equals("review") && !ndUserData.GetCatBookInfo().ContainsKey(r.Id);
 			});
-			if (list.Count > 0) {
-				return list[RandomUtility.GetRandom(list.Count)].Id;
+			List<CatMasterRecord> inForest = list.FindAll(r => r.ForestID == ndUserData.GetCurrentLocation());
+			if (inForest.Count > 0) {
+				list = inForest;
 			}
+			return list[RandomUtility.GetRandom(list.Count)].Id;
 		}
 		return ndUserData.MainLottery();
 	}

@@ -54,6 +54,7 @@ public static partial class Scenes {
 		box.gameObject.SetActive(false);
 		var touch = Build.Button(canvas, "TouchScreen", box.Enter).GetComponent<Image>();
 		touch.color = Color.clear;
+		Build.Covers(touch.gameObject);
 		touch.gameObject.SetActive(false);
 		Build.Set(tutorial, "messageBox", box);
 		Build.Set(tutorial, "touchScreenImage", touch);
