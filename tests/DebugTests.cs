@@ -15,14 +15,6 @@ public class DebugTests {
 		foreach (var b in buttons) Play.Tap(Menu + b + "Button");
 	}
 
-	static string Captured(Action act) {
-		var was = Console.Error;
-		var sw = new StringWriter();
-		Console.SetError(sw);
-		try { act(); } finally { Console.SetError(was); }
-		return sw.ToString();
-	}
-
 	[Fact]
 	public void DebugMenuToolsDoWhatTheySay() {
 		Play.BootHome();
@@ -47,7 +39,7 @@ public class DebugTests {
 		Assert.Equal(2, nd.initType);
 		Assert.Contains("InitType1Button: <button>", Host.Show());
 		Assert.Contains("InitType2Button: <button, disabled>", Host.Show());
-		string ads = Captured(() => { Press("InAdTest", "AdfuriTest"); Play.Wait(0.2f); });
+		string ads = Play.Captured(() => { Press("InAdTest", "AdfuriTest"); Play.Wait(0.2f); });
 		Assert.Contains("[Ad] interstitial shown", ads);
 		Assert.Contains("[Movie] reward movie played", ads);
 		Press("Fps");

@@ -16,14 +16,6 @@ public class FeverTests {
 	static bool FeverOnTop => GameObject.Find("Canvas/BackGround/FeverBG").transform.GetSiblingIndex() == 1;
 	static string Music => GameObject.Find("BgmPlayer").GetComponent<AudioSource>().clip.name;
 
-	static string Captured(Action act) {
-		var was = Console.Error;
-		var sw = new StringWriter();
-		Console.SetError(sw);
-		try { act(); } finally { Console.SetError(was); }
-		return sw.ToString();
-	}
-
 	/// <summary>The debug menu's butterfly, tapped.</summary>
 	static void TapDebugButterfly() {
 		Play.Tap("/Commons/Debug/DebugButton");
@@ -103,7 +95,7 @@ public class FeverTests {
 		Assert.True(tex.LoadImage(File.ReadAllBytes(png)));
 		Assert.Equal((Screen.width, Screen.height), (tex.width, tex.height));
 		Assert.Equal(Screen.width, GameObject.Find(Window + "CaptureImage").GetComponent<Image>().sprite.texture.width);
-		string said = Captured(() => { foreach (var b in new[] { "ShareButton", "LINEButton", "TwitterButton" }) Play.Tap(Window + b); });
+		string said = Play.Captured(() => { foreach (var b in new[] { "ShareButton", "LINEButton", "TwitterButton" }) Play.Tap(Window + b); });
 		Assert.Contains("[Share] 不思議な森でねこあつめ", said);
 		// LINE の "__Internal" もネイティブの代役で呼べる
 		Assert.DoesNotContain("Exception", said);
@@ -141,7 +133,7 @@ public class FeverTests {
 		Play.BootHome(d => d.SetUnlockLocation(2));
 		Assert.False(Shown("Canvas/UI/ReviewButton"));
 		Play.BootHome(d => d.SetUnlockLocation(3));
-		Assert.Contains("[OpenURL] https://review.example/app", Captured(() => Play.Tap("Canvas/UI/ReviewButton")));
+		Assert.Contains("[OpenURL] https://review.example/app", Play.Captured(() => Play.Tap("Canvas/UI/ReviewButton")));
 		Assert.True(Shown("Canvas/NewWindow/Thumbnail"));
 		Assert.Equal(1, NDUserData.Instance.GetAcquisitionCatCount(36));
 		Assert.False(Shown("Canvas/UI/ReviewButton"));
@@ -166,7 +158,7 @@ public class FeverTests {
 	[Fact]
 	public void EverySixthSceneChangeShowsAnInterstitialAndTheCountStartsAgain() {
 		Play.BootHome();
-		string said = Captured(() => {
+		string said = Play.Captured(() => {
 			for (int i = 0; i < 4; i++) {
 				Play.Tap("Canvas/UI/SettingsButton");
 				Play.Wait(2);

@@ -43,6 +43,15 @@ public static class Play {
 		Assert.True(Host.Tap(path), "tap " + path);
 	}
 
+	/// <summary>What the game printed to stderr (logs, ads, shares) while act ran.</summary>
+	public static string Captured(Action act) {
+		var was = Console.Error;
+		var sw = new StringWriter();
+		Console.SetError(sw);
+		try { act(); } finally { Console.SetError(was); }
+		return sw.ToString();
+	}
+
 	/// <summary>Quits as the phone would and starts again with the same save folder.</summary>
 	public static void Relaunch(string saveDir) {
 		Host.Quit();

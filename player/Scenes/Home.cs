@@ -79,17 +79,7 @@ public static partial class Scenes {
 		var shareMessageWindow = Build.Text(w, "ShareMessage", "今日はじめてのシェアで蝶がやってくる！").gameObject;
 
 		var arrowParent = Build.Node("ArrowParent", c);
-		var box = Build.Image(c, "MessageBox").gameObject.AddComponent<TutorialMessageBox>();
-		((RectTransform)box.transform).sizeDelta = new Vector2(560, 180);
-		var message = Build.Text(box.gameObject, "Text");
-		message.fontSize = 26;
-		message.rectTransform.sizeDelta = new Vector2(-40, -20);
-		Build.Set(box, "messageText", message);
-		var next = Build.Image(box.gameObject, "Next");
-		next.sprite = Placeholder("next");
-		Build.Set(box, "nextImage", next);
-		var touch = Build.Button(c, "TouchScreen", box.Enter).GetComponent<Image>();
-		touch.color = Color.clear;
+		var (box, touch) = TutorialMessage(c);
 		var whiteout = Build.Image(c, "Whiteout");
 		whiteout.sprite = Placeholder("white");
 		whiteout.color = new Color(1f, 1f, 1f, 0f);
@@ -97,9 +87,9 @@ public static partial class Scenes {
 		var fever = Build.Node<FeverController>("FeverController", c);
 		butterfly.onClick.AddListener(fever.OnPressFeverObj);
 		var tutorial = Build.Node<HomeTutorialController>("TutorialController", c);
-		// The new-cat window, the tutorial's touch screen and the whiteout lie over the whole screen.
-		foreach (var cover in new[] { w, touch.gameObject, whiteout.gameObject }) Build.Covers(cover);
-		foreach (var go in new[] { flash.gameObject, cloud.gameObject, butterfly.gameObject, logo.gameObject, w, box.gameObject, touch.gameObject, whiteout.gameObject }) {
+		// The new-cat window and the whiteout lie over the whole screen.
+		foreach (var cover in new[] { w, whiteout.gameObject }) Build.Covers(cover);
+		foreach (var go in new[] { flash.gameObject, cloud.gameObject, butterfly.gameObject, logo.gameObject, w, whiteout.gameObject }) {
 			go.SetActive(false);
 		}
 
