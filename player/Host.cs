@@ -132,7 +132,7 @@ public static class Host {
 	private static void Touch(Action action) {
 		Engine.TouchCount = 1;
 		try { action(); }
-		catch (Exception e) { Debug.LogException(e is System.Reflection.TargetInvocationException t ? t.InnerException : e); }
+		catch (Exception e) { Debug.LogException(e); }
 		finally { Engine.TouchCount = 0; }
 	}
 

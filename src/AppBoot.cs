@@ -8,7 +8,7 @@ using GoogleMobileAds.Api;
 public class AppBoot : MonoBehaviour {
 
 	public const string BootSceneName = "Boot";
-	private const string BannerAdUnitId = "ca-app-pub-0000000000000000/0000000000";
+	private const string BannerAdUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
 
 	private static AppBoot instance = null;
 	private static BannerView bannerView = null;
@@ -81,6 +81,11 @@ public class AppBoot : MonoBehaviour {
 			}
 			Destroy(instance.gameObject);
 			instance = null;
+		}
+		InAd inAd = FindObjectOfType<InAd>();
+		if (inAd != null) {
+			// 古いセーブデータを握っているので作り直させる
+			Destroy(inAd.gameObject);
 		}
 		SceneChanger.DeleteInstance();
 		NDUserData.DeleteInstance();

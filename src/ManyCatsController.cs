@@ -117,7 +117,9 @@ public class ManyCatsController : MonoBehaviour {
 			if (inForest.Count > 0) {
 				list = inForest;
 			}
-			return list[RandomUtility.GetRandom(list.Count)].Id;
+			if (list.Count > 0) {
+				return list[RandomUtility.GetRandom(list.Count)].Id;
+			}
 		}
 		return ndUserData.MainLottery();
 	}

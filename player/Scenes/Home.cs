@@ -18,10 +18,10 @@ public static partial class Scenes {
 		// The background at sibling index 1 is the one on top.
 		var backGrounds = Build.Node("BackGround", c);
 		var feverBG = Build.Image(backGrounds, "FeverBG");
-		feverBG.sprite = Placeholder("forest_fever");
+		feverBG.sprite = Build.Placeholder("forest_fever");
 		var normalBG = Build.Image(backGrounds, "NormalBG");
 		var flash = Build.Image(c, "FeverFlash");
-		flash.sprite = Placeholder("fever_flash");
+		flash.sprite = Build.Placeholder("fever_flash");
 		var cloud = Build.Image(c, "FeverCloud");
 		cloud.sprite = Resources.Load<Sprite>("Sprites/bigcloud");
 
@@ -30,7 +30,7 @@ public static partial class Scenes {
 
 		var ui = Build.Node("UI", c);
 		var cartonButton = Build.Button(ui, "Carton");
-		cartonButton.GetComponent<Image>().sprite = Placeholder("carton");
+		cartonButton.GetComponent<Image>().sprite = Build.Placeholder("carton");
 		var carton = cartonButton.gameObject.AddComponent<Carton>();
 		cartonButton.onClick.AddListener(carton.OnPressCartonButton);
 		var bar = Build.Image(cartonButton.gameObject, "MagicBar");
@@ -57,18 +57,18 @@ public static partial class Scenes {
 		ui.SetActive(false);
 
 		var butterfly = Build.Button(c, "FeverButterfly");
-		butterfly.GetComponent<Image>().sprite = Placeholder("butterfly");
+		butterfly.GetComponent<Image>().sprite = Build.Placeholder("butterfly");
 		var feverMove = butterfly.gameObject.AddComponent<FeverMove>();
 		var logoController = Build.Node<FeverLogoController>("FeverLogoController", c);
 		var logo = Build.Image(logoController.gameObject, "FeverLogo");
-		logo.sprite = Placeholder("fever_logo");
+		logo.sprite = Build.Placeholder("fever_logo");
 		logo.gameObject.AddComponent<Animator>().AddState("FeverLogo", 2f);
 		var feverStart = Build.Image(c, "FeverStartImage");
-		feverStart.sprite = Placeholder("fever_start");
+		feverStart.sprite = Build.Placeholder("fever_start");
 
 		var window = Build.Node<NewWindow>("NewWindow", c);
 		var w = window.gameObject;
-		w.AddComponent<Image>().sprite = Placeholder("new_window");
+		w.AddComponent<Image>().sprite = Build.Placeholder("new_window");
 		Build.Set(window, "textNumber", Build.Text(w, "Number"));
 		Build.Set(window, "nameText", Build.Text(w, "Name"));
 		Build.Set(window, "explanText", Build.Text(w, "Explanation"));
@@ -81,7 +81,7 @@ public static partial class Scenes {
 		var arrowParent = Build.Node("ArrowParent", c);
 		var (box, touch) = TutorialMessage(c);
 		var whiteout = Build.Image(c, "Whiteout");
-		whiteout.sprite = Placeholder("white");
+		whiteout.sprite = Build.Placeholder("white");
 		whiteout.color = new Color(1f, 1f, 1f, 0f);
 
 		var fever = Build.Node<FeverController>("FeverController", c);
@@ -100,7 +100,7 @@ public static partial class Scenes {
 			("feverLogoController", logoController), ("sharePrefab", SharePrefab().transform), ("mainCanvas", canvas) }) {
 			Build.Set(home, field, value);
 		}
-		Build.Set(cage, "catPrefab", Engine.Prefab(BuildCat));
+		Build.Set(cage, "catPrefab", Build.Prefab(BuildCat));
 		Build.Set(cage, "carton", carton.transform);
 		Build.Set(cage, "newWindow", window);
 		Build.Set(cage, "homeTutorialController", tutorial);

@@ -63,8 +63,8 @@ public static partial class Scenes {
 		var starImages = new Image[4];
 		for (int i = 0; i < starImages.Length; i++) starImages[i] = Build.Image(stars.gameObject, "Star" + (i + 1));
 		Build.Set(stars, "starImageArray", starImages);
-		Build.Set(stars, "onImage", Placeholder("star_on"));
-		Build.Set(stars, "offImage", Placeholder("star_off"));
+		Build.Set(stars, "onImage", Build.Placeholder("star_on"));
+		Build.Set(stars, "offImage", Build.Placeholder("star_off"));
 		Build.Set(detail, "rankStarView", stars);
 		Build.Text(Build.Button(d, "PrevButton", detail.OnPrevButton).gameObject, "Text", "◀");
 		Build.Text(Build.Button(d, "NextButton", detail.OnNextButton).gameObject, "Text", "▶");
@@ -90,14 +90,7 @@ public static partial class Scenes {
 		image.color = new Color(0.2f, 0.2f, 0.2f, 1f);
 		var cat = image.gameObject.AddComponent<BookCat>();
 		image.gameObject.AddComponent<Button>().onClick.AddListener(cat.OnTap);
-		Build.Image(image.gameObject, "New").sprite = Placeholder("new");
+		Build.Image(image.gameObject, "New").sprite = Build.Placeholder("new");
 		return image.gameObject;
-	}
-
-	/// <summary>A blank sprite standing for scene art the assets don't hold.</summary>
-	private static Sprite Placeholder(string name) {
-		var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-		sprite.name = name;
-		return sprite;
 	}
 }

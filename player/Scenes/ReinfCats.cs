@@ -12,7 +12,7 @@ public static partial class Scenes {
 		var canvas = ReinfCanvas("ねこに魔法をかける");
 		var list = Build.Node<ReinfocementCatList>("CatListView", canvas);
 		Build.Set(list, "content", Build.Node("Contents", list.gameObject).transform);
-		Build.Set(list, "cellPrefab", Engine.Prefab(BuildCatListCell));
+		Build.Set(list, "cellPrefab", Build.Prefab(BuildCatListCell));
 		var frame = Build.Node("Frame", canvas);
 		Build.Text(ReinfLock(Build.Button(frame, "BackButton", receiver.OnPrevButton)).gameObject, "Text", "もどる");
 		var close = ReinfCloseButton(frame, receiver.OnPressCloseButton, TS.Tutorial_4_ReinfCat_End);
@@ -66,7 +66,7 @@ public static partial class Scenes {
 			levels[i] = button.gameObject.AddComponent<LevelController>();
 			foreach (var (field, name) in new[] { ("lockObj", "Lock"), ("checkObj", "Check"), ("attentionOpj", "Attention") }) {
 				var mark = Build.Image(button.gameObject, name);
-				mark.sprite = Placeholder(name.ToLower());
+				mark.sprite = Build.Placeholder(name.ToLower());
 				Build.Set(levels[i], field, mark.gameObject);
 			}
 		}

@@ -11,7 +11,7 @@ public static partial class Scenes {
 		var canvas = ReinfCanvas("森に魔法をかける");
 		var list = Build.Node<ReinfocementForestListView>("ForestListView", canvas);
 		Build.Set(list, "content", Build.Node("Content", list.gameObject).transform);
-		Build.Set(list, "cellPrefab", Engine.Prefab(BuildForestCell));
+		Build.Set(list, "cellPrefab", Build.Prefab(BuildForestCell));
 		var frame = Build.Node("Frame", canvas);
 		Build.Text(ReinfLock(Build.Button(frame, "BackButton", receiver.OnPrevButton)).gameObject, "Text", "もどる");
 		var close = ReinfCloseButton(frame, receiver.OnPressCloseButton, TS.Tutorial_7_ReinfForest_End);
@@ -53,7 +53,7 @@ public static partial class Scenes {
 		foreach (var (field, name) in new[] { ("lockObj", "Lock"), ("attentionObj", "AttentionBadge") }) {
 			var mark = Build.Image(go, name);
 			if (name == "Lock") Build.Covers(mark.gameObject, thumb.gameObject);
-			mark.sprite = Placeholder(name.ToLower());
+			mark.sprite = Build.Placeholder(name.ToLower());
 			Build.Set(cell, field, mark.gameObject);
 		}
 		cell.transform.Find("AttentionBadge").gameObject.SetActive(false);

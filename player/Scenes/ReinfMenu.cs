@@ -41,7 +41,7 @@ public static partial class Scenes {
 	/// <summary>The "!" on a menu button, shown while that upgrade is affordable.</summary>
 	private static void ReinfBadge(Button button, string kind) {
 		var badge = Build.Image(button.gameObject, "AttentionBadge");
-		badge.sprite = Placeholder("attention");
+		badge.sprite = Build.Placeholder("attention");
 		Build.Set(badge.gameObject.AddComponent<AttentionBadge>(), kind, true);
 	}
 

@@ -36,6 +36,7 @@ public static partial class Scenes {
 	/// </summary>
 	private static void BuildBoot() {
 		var commons = Build.Node("Commons");
+		commons.AddComponent<DrawnOnTop>();
 		var fronts = Build.Node("Fronts", commons);
 		var dialogs = Build.Node("Dialogs", fronts);
 		var panel = Build.Image(dialogs, "Panel").gameObject;

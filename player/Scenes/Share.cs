@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public static partial class Scenes {
 
 	public static GameObject SharePrefab() {
-		return Engine.Prefab(() => {
+		return Build.Prefab(() => {
 			var root = Build.Node("Share");
 			var share = root.AddComponent<Share>();
 			root.AddComponent<Capture>();

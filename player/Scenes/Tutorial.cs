@@ -7,9 +7,9 @@ public static partial class Scenes {
 
 	/// <summary>An arrow image with TutorialArrow; the tutorial pools copies and points them.</summary>
 	public static GameObject TutorialArrowPrefab() {
-		return Engine.Prefab(() => {
+		return Build.Prefab(() => {
 			var arrow = Build.Image(null, "TutorialArrow");
-			arrow.sprite = Placeholder("arrow");
+			arrow.sprite = Build.Placeholder("arrow");
 			return arrow.gameObject.AddComponent<TutorialArrow>().gameObject;
 		});
 	}
@@ -26,7 +26,7 @@ public static partial class Scenes {
 		message.rectTransform.sizeDelta = new Vector2(-40, -20);
 		Build.Set(box, "messageText", message);
 		var next = Build.Image(box.gameObject, "Next");
-		next.sprite = Placeholder("next");
+		next.sprite = Build.Placeholder("next");
 		Build.Set(box, "nextImage", next);
 		var touch = Build.Button(canvas, "TouchScreen", box.Enter).GetComponent<Image>();
 		touch.color = Color.clear;
