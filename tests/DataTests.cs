@@ -73,20 +73,6 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void SaveOfAnotherVersionIsRefused() {
-		Play.Boot();
-		NDUserData.Instance.AddMoney(50);
-		NDUserData.Instance.Save();
-		string path = Path.Combine(Engine.FilesDir, "nsd.dat");
-		File.WriteAllText(path, File.ReadAllText(path).Replace("\"Version\":1", "\"Version\":99"));
-		NDUserData.DeleteInstance();
-		bool update;
-		NDUserData.Instance.Load(out update);
-		Assert.True(update);
-		Assert.Equal(0, NDUserData.Instance.GetMoney());
-	}
-
-	[Fact]
 	public void MasterTablesLoadAndAnswerLookups() {
 		Play.Boot();
 		var db = MasterDB.Instance;

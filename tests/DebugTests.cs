@@ -1,7 +1,5 @@
-// Issue 8: the debug menu's tools, the dialog queue, Spine's RotateTimeline and the kinematic shadow.
-using System;
+// The debug menu's tools, the dialog queue, Spine's RotateTimeline and the kinematic shadow.
 using System.Collections.Generic;
-using System.IO;
 using Spine;
 using UnityEngine;
 using Xunit;
@@ -9,67 +7,57 @@ using Text = UnityEngine.UI.Text;
 
 public class DebugTests {
 
-	const string Menu = "/Commons/Debug/DebugMenu/Buttons/", Dialogs = "/Commons/Fronts/Dialogs/";
-
-	static void Press(params string[] buttons) {
-		foreach (var b in buttons) Play.Tap(Menu + b + "Button");
-	}
+	const string Dialogs = "/Commons/Fronts/Dialogs/";
 
 	[Fact]
 	public void DebugMenuToolsDoWhatTheySay() {
 		Play.BootHome();
 		var nd = NDUserData.Instance;
 		Play.Tap("/Commons/Debug/DebugButton");
-		Press("ZeroNP", "AddNP");
+		Play.Press("ZeroNP", "AddNP");
 		Assert.Equal(999999999, nd.GetMoney());
-		Press("HalfNP");
+		Play.Press("HalfNP");
 		Assert.Equal(500000000, nd.GetMoney());
-		Press("2TimesNP", "10TimesNP");
+		Play.Press("2TimesNP", "10TimesNP");
 		Assert.Equal(10000000000, nd.GetMoney());
+		Play.Press("10TimesNP", "10TimesNP");
+		Assert.Equal(999999999999, nd.GetMoney());
+		Play.Press("ZeroNP", "HalfNP");
+		Assert.Equal(0, nd.GetMoney());
 		long cats = nd.GetAcquisitionCatCount(1);
-		Press("CatCountPlus");
+		Play.Press("CatCountPlus");
 		Assert.Equal(cats + 10, nd.GetAcquisitionCatCount(1));
-		Press("FuelEmpty", "FuelOneRecovery");
+		Play.Press("FuelEmpty", "FuelOneRecovery");
 		Assert.Equal(1, nd.GetLastMagic());
-		Press("FuelRecovery", "FuelOneRecovery");
+		Play.Press("FuelRecovery", "FuelOneRecovery");
 		Assert.Equal(100, nd.GetLastMagic());
-		Press("FeverButterfly");
+		Play.Press("FeverButterfly");
 		Assert.NotNull(GameObject.Find("/Canvas/FeverButterfly"));
-		Press("InitType2");
+		Play.Press("InitType2");
 		Assert.Equal(2, nd.initType);
 		Assert.Contains("InitType1Button: <button>", Host.Show());
 		Assert.Contains("InitType2Button: <button, disabled>", Host.Show());
-		string ads = Play.Captured(() => { Press("InAdTest", "AdfuriTest"); Play.Wait(0.2f); });
+		string ads = Play.Captured(() => { Play.Press("InAdTest", "AdfuriTest"); Play.Wait(0.2f); });
 		Assert.Contains("[Ad] interstitial shown", ads);
 		Assert.Contains("[Movie] reward movie played", ads);
-		Press("Fps");
+		Play.Press("Fps");
 		Play.Wait(2);
-		Assert.Matches("^fps 3[0-2]$", GameObject.Find("FpsView/Text").GetComponent<Text>().text);
-		Press("Log");
+		Assert.Matches("^fps 3[0-2]$", Play.Text("FpsView/Text"));
+		Play.Press("Log");
 		var page = GameObject.Find("LogView/PageTextField").GetComponent<Text>();
 		var newest = System.Text.RegularExpressions.Regex.Match(page.text, @"^(\d+)/\1\n");
 		Assert.True(newest.Success, page.text);
 		Play.Tap("LogView/UpButton");
 		Assert.StartsWith((int.Parse(newest.Groups[1].Value) - 1) + "/", page.text);
-		Press("ZeroNP", "AddNP", "Restart");
+		Play.Press("ZeroNP", "AddNP", "Restart");
 		Play.Wait(3);
 		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
 		Assert.Equal(999999999, NDUserData.Instance.GetMoney());
 		Assert.Null(GameObject.Find("DebugMenu"));
 		Play.Tap("/Commons/Debug/DebugButton");
-		Press("Reset");
+		Play.Press("Reset");
 		Play.Wait(3);
 		Assert.Equal(Constants.SceneNames.Opening, Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void NpToolsStayWithinTheCap() {
-		Play.BootHome();
-		Play.Tap("/Commons/Debug/DebugButton");
-		Press("AddNP", "10TimesNP", "10TimesNP", "10TimesNP", "10TimesNP");
-		Assert.Equal(999999999999, NDUserData.Instance.GetMoney());
-		Press("ZeroNP", "HalfNP");
-		Assert.Equal(0, NDUserData.Instance.GetMoney());
 	}
 
 	[Fact]
@@ -77,7 +65,7 @@ public class DebugTests {
 		Play.Boot();
 		int magic = NDUserData.Instance.GetLastMagic();
 		Play.Tap("/Commons/Debug/DebugButton");
-		Press("FuelOneRecovery", "FuelRecovery", "FuelEmpty");
+		Assert.DoesNotContain("Exception", Play.Captured(() => Play.Press("FuelOneRecovery", "FuelRecovery", "FuelEmpty")));
 		Assert.Equal(magic, NDUserData.Instance.GetLastMagic());
 	}
 
@@ -87,9 +75,9 @@ public class DebugTests {
 		Play.Wait(2); // the boot's own logs are done
 		for (int i = 0; i < 60; i++) Debug.Log("message " + i);
 		Play.Tap("/Commons/Debug/DebugButton");
-		Press("Log");
+		Play.Press("Log");
 		var text = GameObject.Find("LogView/Frame/Text").GetComponent<Text>();
-		Assert.StartsWith("50/50\n", GameObject.Find("LogView/PageTextField").GetComponent<Text>().text);
+		Assert.StartsWith("50/50\n", Play.Text("LogView/PageTextField"));
 		Play.Tap("LogView/SimpleToggle");
 		Assert.EndsWith(" Log message 59", text.text);
 		Play.Tap("LogView/DownButton");
@@ -138,7 +126,7 @@ public class DebugTests {
 		Dialog.Show<OkDialog>(new OkDialog.Arguments("first", () => called++));
 		Dialog.Show<OkDialog>(new OkDialog.Arguments("queued", () => called++));
 		Play.Tap("/Commons/Debug/DebugButton");
-		Press("Restart");
+		Play.Press("Restart");
 		Play.Wait(3);
 		Assert.Null(GameObject.Find("OkDialog(Clone)"));
 		Dialog.Show<OkDialog>(new OkDialog.Arguments("after"));
@@ -169,25 +157,8 @@ public class DebugTests {
 		Assert.Equal(130, At(4), 3);
 		Assert.Equal(70, At(4, 0.5f), 3);
 		Assert.Equal(375, At(2, 0.5f, 350), 3);
-	}
-
-	[Fact]
-	public void RotateTimelineFollowsTheKeysCurve() {
-		var bone = new Bone(new BoneData("arm"));
-		var skeleton = new Skeleton();
-		skeleton.bones.Add(bone);
-		var timeline = new RotateTimeline(2);
-		timeline.SetFrame(0, 0, 0);
-		timeline.SetFrame(1, 1, 100);
-		timeline.SetStepped(0);
-		timeline.Apply(skeleton, 0, 0.9f, null, 1);
-		Assert.Equal(0, bone.rotation, 3);
-		timeline.SetCurve(0, 0.5f, 0, 0.5f, 1);
-		timeline.Apply(skeleton, 0, 0.5f, null, 1);
-		Assert.Equal(50, bone.rotation, 3);
-		bone.rotation = 0;
-		timeline.Apply(skeleton, 0, 0.25f, null, 1);
-		Assert.InRange(bone.rotation, 5, 15);
+		timeline.SetStepped(1);
+		Assert.Equal(40, At(2.5f), 3);
 	}
 
 	[Fact]

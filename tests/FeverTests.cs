@@ -1,4 +1,4 @@
-// Issue 7: the fever (butterfly, logo, whiteout, 15 s of fever, back, resumed after a quit), the
+// The fever (butterfly, logo, whiteout, 15 s of fever, back, resumed after a quit), the
 // share window and the day's share butterfly, the review bonus cat, the movie refill and the
 // interstitial after every sixth scene change.
 using System;
@@ -10,17 +10,15 @@ using Xunit;
 
 public class FeverTests {
 
-	const string Butterfly = "/Canvas/FeverButterfly", Window = "Canvas/Share/ShareWindow/", Menu = "/Commons/Debug/DebugMenu/Buttons/";
+	const string Butterfly = "/Canvas/FeverButterfly", Window = "Canvas/Share/ShareWindow/";
 
-	static bool Shown(string path) => GameObject.Find(path) != null;
 	static bool FeverOnTop => GameObject.Find("Canvas/BackGround/FeverBG").transform.GetSiblingIndex() == 1;
 	static string Music => GameObject.Find("BgmPlayer").GetComponent<AudioSource>().clip.name;
 
 	/// <summary>The debug menu's butterfly, tapped.</summary>
 	static void TapDebugButterfly() {
 		Play.Tap("/Commons/Debug/DebugButton");
-		Play.Tap(Menu + "FeverButterflyButton");
-		Play.Tap(Menu + "CloseButton");
+		Play.Press("FeverButterfly", "Close");
 		Play.Tap(Butterfly);
 	}
 
@@ -38,30 +36,30 @@ public class FeverTests {
 		Play.BootHome();
 		var nd = NDUserData.Instance;
 		TapDebugButterfly();
-		Assert.False(Shown(Butterfly));
-		Assert.True(Shown("Canvas/FeverLogoController/FeverLogo") && Shown("Canvas/Whiteout"));
+		Assert.False(Play.Shown(Butterfly));
+		Assert.True(Play.Shown("Canvas/FeverLogoController/FeverLogo") && Play.Shown("Canvas/Whiteout"));
 		// デバッグの蝶でも白飛びの裏でフィーバーの背景と曲に替わる
 		Play.Wait(1);
-		Assert.True(FeverOnTop && Shown("Canvas/FeverFlash") && Shown("Canvas/FeverCloud"));
+		Assert.True(FeverOnTop && Play.Shown("Canvas/FeverFlash") && Play.Shown("Canvas/FeverCloud"));
 		Assert.Equal("yuuhinoodori", Music);
 		Play.Wait(2);
-		Assert.False(Shown("Canvas/FeverLogoController/FeverLogo") || Shown("Canvas/Whiteout"));
+		Assert.False(Play.Shown("Canvas/FeverLogoController/FeverLogo") || Play.Shown("Canvas/Whiteout"));
 		Assert.Equal(3, nd.GetFeverState());
 		// 0.5秒おきに出て、すぐ育つ
 		Play.Wait(3);
 		Assert.True(nd.GetCatInfoList().Count(c => c.catStatus == CatInfo.CatStatus.Spirit) >= 3);
 
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(1);
 		nd = NDUserData.Instance;
 		float left = nd.GetFeverTimer();
 		Assert.True(FeverOnTop && left > 5 && left < 12, "left " + left);
 		Assert.Equal("yuuhinoodori", Music);
 		Play.Wait(left + 0.2f);
-		Assert.True(Shown("Canvas/Whiteout"));
+		Assert.True(Play.Shown("Canvas/Whiteout"));
 		Assert.Equal(0, nd.GetFeverState());
 		Play.Wait(3);
-		Assert.False(FeverOnTop || Shown("Canvas/Whiteout") || Shown("Canvas/FeverFlash"));
+		Assert.False(FeverOnTop || Play.Shown("Canvas/Whiteout") || Play.Shown("Canvas/FeverFlash"));
 		Assert.Equal("tsukiyonoayatsutriningyou", Music);
 		Assert.Equal(15, nd.GetFeverTimer());
 	}
@@ -70,12 +68,12 @@ public class FeverTests {
 	public void ButterflyIsRolledEvery20sAndFliesOffUntapped() {
 		Play.BootHome();
 		Play.Wait(18);
-		Assert.False(Shown(Butterfly));
+		Assert.False(Play.Shown(Butterfly));
 		// 20秒ごとに20%の抽選
-		for (int s = 0; s < 800 && !Shown(Butterfly); s++) Play.Wait(1);
+		for (int s = 0; s < 800 && !Play.Shown(Butterfly); s++) Play.Wait(1);
 		Assert.Equal(1, NDUserData.Instance.GetFeverState());
 		Play.Wait(9);
-		Assert.False(Shown(Butterfly));
+		Assert.False(Play.Shown(Butterfly));
 		Assert.Equal(0, NDUserData.Instance.GetFeverState());
 	}
 
@@ -87,10 +85,10 @@ public class FeverTests {
 		Play.Tap("Canvas/UI/ShareButton");
 		Play.Tap(Window + "CancelButton");
 		Play.Wait(0.2f);
-		Assert.False(Shown(Butterfly));
+		Assert.False(Play.Shown(Butterfly));
 		Play.Tap("Canvas/UI/ShareButton");
 		Play.Wait(0.1f);
-		Assert.True(Shown(Window + "ShareMessage"));
+		Assert.True(Play.Shown(Window + "ShareMessage"));
 		var tex = new Texture2D(2, 2);
 		Assert.True(tex.LoadImage(File.ReadAllBytes(png)));
 		Assert.Equal((Screen.width, Screen.height), (tex.width, tex.height));
@@ -102,16 +100,16 @@ public class FeverTests {
 		Play.Tap(Window + "CancelButton");
 		Play.Wait(0.2f);
 		Assert.False(File.Exists(png));
-		Assert.True(Shown(Butterfly));
+		Assert.True(Play.Shown(Butterfly));
 		// 蝶はやめても残る
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(1);
-		Assert.True(Shown(Butterfly));
+		Assert.True(Play.Shown(Butterfly));
 		Play.Wait(8);
-		Assert.False(Shown(Butterfly));
-		Assert.False(Shown("Canvas/UI/ShareButton/ShareMessage"));
+		Assert.False(Play.Shown(Butterfly));
+		Assert.False(Play.Shown("Canvas/UI/ShareButton/ShareMessage"));
 		Share();
-		Assert.False(Shown(Butterfly));
+		Assert.False(Play.Shown(Butterfly));
 	}
 
 	[Fact]
@@ -120,39 +118,39 @@ public class FeverTests {
 		TapDebugButterfly();
 		Play.Wait(3);
 		Share();
-		Assert.False(Shown(Butterfly));
+		Assert.False(Play.Shown(Butterfly));
 		Assert.Equal(3, NDUserData.Instance.GetFeverState());
 		Play.Wait(18);
 		Assert.False(FeverOnTop);
 		Share();
-		Assert.True(Shown(Butterfly));
+		Assert.True(Play.Shown(Butterfly));
 	}
 
 	[Fact]
 	public void ReviewFromForest3OpensTheStoreAndGivesCat36Once() {
 		Play.BootHome(d => d.SetUnlockLocation(2));
-		Assert.False(Shown("Canvas/UI/ReviewButton"));
+		Assert.False(Play.Shown("Canvas/UI/ReviewButton"));
 		Play.BootHome(d => d.SetUnlockLocation(3));
 		Assert.Contains("[OpenURL] https://review.example/app", Play.Captured(() => Play.Tap("Canvas/UI/ReviewButton")));
-		Assert.True(Shown("Canvas/NewWindow/Thumbnail"));
+		Assert.True(Play.Shown("Canvas/NewWindow/Thumbnail"));
 		Assert.Equal(1, NDUserData.Instance.GetAcquisitionCatCount(36));
-		Assert.False(Shown("Canvas/UI/ReviewButton"));
-		Play.Relaunch(Play.SaveDir);
+		Assert.False(Play.Shown("Canvas/UI/ReviewButton"));
+		Play.Relaunch();
 		Play.Wait(2);
-		Assert.False(Shown("Canvas/UI/ReviewButton"));
+		Assert.False(Play.Shown("Canvas/UI/ReviewButton"));
 		Assert.True(NDUserData.Instance.GetCatBookInfo().ContainsKey(36));
 	}
 
 	[Fact]
 	public void MovieButtonShowsUnder50MagicAndRefillsIt() {
 		Play.BootHome(d => { d.SetMagic(50); d.SetLastMagicDateTime(DateTime.Now); });
-		Assert.False(Shown("Canvas/UI/MovieButton"));
+		Assert.False(Play.Shown("Canvas/UI/MovieButton"));
 		Play.Tap("Canvas/UI/Carton");
 		Play.Tap("Canvas/UI/MovieButton");
 		Play.Wait(0.2f);
-		Assert.Equal("100", GameObject.Find("Canvas/UI/Carton/MagicText").GetComponent<Text>().text);
+		Assert.Equal("100", Play.Text("Canvas/UI/Carton/MagicText"));
 		Assert.Equal(100, NDUserData.Instance.GetLastMagic());
-		Assert.False(Shown("Canvas/UI/MovieButton"));
+		Assert.False(Play.Shown("Canvas/UI/MovieButton"));
 	}
 
 	[Fact]

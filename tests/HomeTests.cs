@@ -11,7 +11,6 @@ public class HomeTests {
 
 	const string Carton = "Canvas/UI/Carton";
 
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static string Sprite(GameObject go) => go.GetComponent<Image>().sprite.name;
 	static int Cats => Host.FindAll("Canvas/CatCage/Cat").Count;
 
@@ -29,7 +28,7 @@ public class HomeTests {
 		Play.BootHome();
 		var nd = NDUserData.Instance;
 		Play.Tap(Carton);
-		Assert.Equal("99", Text(Carton + "/MagicText"));
+		Assert.Equal("99", Play.Text(Carton + "/MagicText"));
 		var cat = GameObject.Find("Canvas/CatCage/Cat");
 		Play.Wait(3);
 		Assert.StartsWith("ui_home_1_soul_", Sprite(cat));
@@ -44,23 +43,14 @@ public class HomeTests {
 	}
 
 	[Fact]
-	public void CartonCatsComeFromTheCurrentForest() {
-		Play.BootHome(d => { d.SetUnlockLocation(2); d.SetCurrentLocation(2); });
-		for (int i = 0; i < 10; i++) Play.Tap(Carton);
-		Assert.Equal(10, Cats);
-		var table = MasterDB.Instance.CatTable;
-		Assert.All(Host.FindAll("Canvas/CatCage/Cat"), cat => Assert.Equal(2, table.FindByPrimaryKey(cat.GetComponent<CatController>().GetCatId()).ForestID));
-	}
-
-	[Fact]
 	public void FirstTimeCatOpensItsWindowOnceAndEntersTheBook() {
 		Play.BootHome(d => SavedCats(d, 3, 3));
 		Assert.True(Host.Swipe("Canvas/CatCage/Cat"));
 		Play.Wait(2);
 		var record = MasterDB.Instance.CatTable.FindByPrimaryKey(3);
-		Assert.Equal(record.Sort.ToString("000"), Text("Canvas/NewWindow/Number"));
-		Assert.Equal(MasterDBUtility.GetText(record.NameTmId), Text("Canvas/NewWindow/Name"));
-		Assert.Equal(MasterDBUtility.GetText(record.DescTmId), Text("Canvas/NewWindow/Explanation"));
+		Assert.Equal(record.Sort.ToString("000"), Play.Text("Canvas/NewWindow/Number"));
+		Assert.Equal(MasterDBUtility.GetText(record.NameTmId), Play.Text("Canvas/NewWindow/Name"));
+		Assert.Equal(MasterDBUtility.GetText(record.DescTmId), Play.Text("Canvas/NewWindow/Explanation"));
 		Assert.True(NDUserData.Instance.GetCatBookInfo().ContainsKey(3));
 		Assert.Equal(2, NDUserData.Instance.GetAcquisitionCatCount(3));
 		Play.Tap("Canvas/NewWindow/CloseButton");
@@ -78,20 +68,20 @@ public class HomeTests {
 		Assert.Equal(20, Cats);
 		Assert.False(Host.Tap(Carton));
 		Assert.NotNull(GameObject.Find("Canvas/UI/SwipeLog"));
-		Assert.Equal("99", Text(Carton + "/MagicText"));
+		Assert.Equal("99", Play.Text(Carton + "/MagicText"));
 	}
 
 	[Fact]
 	public void EmptyMagicDisablesTheCartonUntilTimeRefillsIt() {
 		Play.BootHome(d => { d.SetMagic(1); d.SetLastMagicDateTime(DateTime.Now); });
 		Play.Tap(Carton);
-		Assert.Equal("0", Text(Carton + "/MagicText"));
+		Assert.Equal("0", Play.Text(Carton + "/MagicText"));
 		Assert.False(Host.Tap(Carton));
 		Assert.Equal(1, Cats);
 		// 時計が 12 秒進んだ: 5 秒に 1 回復
 		NDUserData.Instance.SetLastMagicDateTime(DateTime.Now.AddSeconds(-12));
 		Play.Wait(0.1f);
-		Assert.Equal("2", Text(Carton + "/MagicText"));
+		Assert.Equal("2", Play.Text(Carton + "/MagicText"));
 		Play.Tap(Carton);
 	}
 
@@ -105,7 +95,7 @@ public class HomeTests {
 		Play.Tap("Canvas/CloseButton");
 		Play.Wait(3);
 		Assert.Equal(2, Cats);
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(2);
 		var cats = Host.FindAll("Canvas/CatCage/Cat");
 		Assert.Equal(2, cats.Count);

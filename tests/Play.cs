@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,26 +13,27 @@ public static class Play {
 
 	public static readonly string SaveDir = Path.Combine(Path.GetTempPath(), "nekogame-tests-" + Environment.ProcessId);
 
-	/// <summary>Boots as a new launch of the app; without a save folder given, as a first launch.</summary>
-	public static string Boot(string saveDir = null) {
-		if (saveDir == null && Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+	/// <summary>The debug menu's buttons.</summary>
+	public const string Menu = "/Commons/Debug/DebugMenu/Buttons/";
+
+	/// <summary>Boots as a new launch of the app; unless the save is kept, as a first launch.</summary>
+	public static void Boot(bool keepSave = false) {
+		if (!keepSave && Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
 		Engine.FilesDir = Path.Combine(SaveDir, "files");
 		// 新しいプロセスの起動と同じく、ゲームの常駐データを捨てる
 		NDUserData.DeleteInstance();
 		MasterDB.DeleteInstance();
 		Dialog.DeleteInstance();
 		Host.Start(SaveDir);
-		return SaveDir;
 	}
 
 	/// <summary>A first launch whose save the game's own NDUserData moves past the tutorial, relaunched at Home.</summary>
-	public static string BootHome(Action<NDUserData> prepare = null) {
+	public static void BootHome(Action<NDUserData> prepare = null) {
 		Boot();
 		NDUserData.Instance.SetTutorialState(Constants.TutorialState.Tutorial_End);
 		prepare?.Invoke(NDUserData.Instance);
-		Relaunch(SaveDir);
+		Relaunch();
 		Wait(2);
-		return SaveDir;
 	}
 
 	public static void Wait(float seconds) {
@@ -43,6 +45,14 @@ public static class Play {
 		Assert.True(Host.Tap(path), "tap " + path);
 	}
 
+	/// <summary>Taps the named buttons of the open debug menu.</summary>
+	public static void Press(params string[] buttons) {
+		foreach (var b in buttons) Tap(Menu + b + "Button");
+	}
+
+	public static bool Shown(string path) => GameObject.Find(path) != null;
+	public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
+
 	/// <summary>What the game printed to stderr (logs, ads, shares) while act ran.</summary>
 	public static string Captured(Action act) {
 		var was = Console.Error;
@@ -52,9 +62,9 @@ public static class Play {
 		return sw.ToString();
 	}
 
-	/// <summary>Quits as the phone would and starts again with the same save folder.</summary>
-	public static void Relaunch(string saveDir) {
+	/// <summary>Quits as the phone would and starts again with the same save.</summary>
+	public static void Relaunch() {
 		Host.Quit();
-		Boot(saveDir);
+		Boot(true);
 	}
 }

@@ -1,6 +1,5 @@
 // The picture book, settings, licence and credit screens, reached from Home as a player would.
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,9 +24,7 @@ public class ScreensTests {
 		Play.Wait(seconds);
 	}
 
-	static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 	static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite.name;
-	static bool Shown(string path) => GameObject.Find(path) != null;
 
 	[Fact]
 	public void BookLightsSavedCatsAndShowsNewOnce() {
@@ -35,13 +32,13 @@ public class ScreensTests {
 		Go("Canvas/UI/BookButton");
 		Assert.Equal(Color.white, GameObject.Find(Contents + "No_2").GetComponent<Image>().color);
 		Assert.NotEqual(Color.white, GameObject.Find(Contents + "No_1").GetComponent<Image>().color);
-		Assert.True(Shown(Contents + "No_2/New"));
-		Assert.False(Shown(Contents + "No_1/New"));
+		Assert.True(Play.Shown(Contents + "No_2/New"));
+		Assert.False(Play.Shown(Contents + "No_1/New"));
 		Go("Canvas/CloseButton", 3);
 		Assert.Equal("Home", Application.loadedLevelName);
 		Assert.Equal(2, NDUserData.Instance.GetInAdTransitionCounter());
 		Go("Canvas/UI/BookButton");
-		Assert.False(Shown(Contents + "No_2/New"));
+		Assert.False(Play.Shown(Contents + "No_2/New"));
 		Assert.Equal(Color.white, GameObject.Find(Contents + "No_5").GetComponent<Image>().color);
 	}
 
@@ -50,22 +47,22 @@ public class ScreensTests {
 		BootWithCats(null, 2, 5, 9);
 		Go("Canvas/UI/BookButton");
 		Play.Tap(Contents + "No_1");
-		Assert.False(Shown("Canvas/CatDetailView"));
+		Assert.False(Play.Shown("Canvas/CatDetailView"));
 		Play.Tap(Contents + "No_9");
-		Assert.Equal("#9", Text("Canvas/CatDetailView/CatNo"));
-		Assert.Equal("1体", Text("Canvas/CatDetailView/HarvValue"));
+		Assert.Equal("#9", Play.Text("Canvas/CatDetailView/CatNo"));
+		Assert.Equal("1体", Play.Text("Canvas/CatDetailView/HarvValue"));
 		Assert.Equal("star_on", Sprite("Canvas/CatDetailView/RankStar/Star1"));
 		Assert.Equal("star_off", Sprite("Canvas/CatDetailView/RankStar/Star2"));
 		Play.Tap("Canvas/CatDetailView/NextButton");
-		Assert.Equal("#2", Text("Canvas/CatDetailView/CatNo"));
+		Assert.Equal("#2", Play.Text("Canvas/CatDetailView/CatNo"));
 		Play.Tap("Canvas/CatDetailView/PrevButton");
-		Assert.Equal("#9", Text("Canvas/CatDetailView/CatNo"));
+		Assert.Equal("#9", Play.Text("Canvas/CatDetailView/CatNo"));
 		Play.Tap("Canvas/CatDetailView/PrevButton");
-		Assert.Equal("#5", Text("Canvas/CatDetailView/CatNo"));
-		Assert.True(Shown("Canvas/CatDetailView/ShareMessage"));
+		Assert.Equal("#5", Play.Text("Canvas/CatDetailView/CatNo"));
+		Assert.True(Play.Shown("Canvas/CatDetailView/ShareMessage"));
 		Play.Tap("Canvas/CatDetailView/CloseButton");
-		Assert.False(Shown("Canvas/CatDetailView"));
-		Assert.False(Shown("Canvas/BlackScreen"));
+		Assert.False(Play.Shown("Canvas/CatDetailView"));
+		Assert.False(Play.Shown("Canvas/BlackScreen"));
 	}
 
 	[Fact]
@@ -74,11 +71,11 @@ public class ScreensTests {
 		Go("Canvas/UI/BookButton");
 		Play.Tap(Contents + "No_31");
 		Play.Tap("Canvas/CatDetailView/NextButton");
-		Assert.Equal("#31", Text("Canvas/CatDetailView/CatNo"));
+		Assert.Equal("#31", Play.Text("Canvas/CatDetailView/CatNo"));
 		Play.Tap("Canvas/CatDetailView/PrevButton");
-		Assert.Equal("#31", Text("Canvas/CatDetailView/CatNo"));
+		Assert.Equal("#31", Play.Text("Canvas/CatDetailView/CatNo"));
 		Assert.Equal("star_on", Sprite("Canvas/CatDetailView/RankStar/Star4"));
-		Assert.False(Shown("Canvas/CatDetailView/ShareMessage"));
+		Assert.False(Play.Shown("Canvas/CatDetailView/ShareMessage"));
 	}
 
 	[Fact]
@@ -88,26 +85,26 @@ public class ScreensTests {
 		Go("Canvas/UserInfoTab", 0.2f);
 		const string info = "Canvas/UserInfo/UserInfoBG/";
 		var titleRecord = MasterDB.Instance.TitleTable.Find(t => t.Collection <= 3).FindLast(t => true);
-		Assert.Equal("称号: " + MasterDBUtility.GetText(titleRecord.NameTmId), Text(info + "TitleAndComp/Text_Title"));
-		Assert.Equal("ねこコンプ率    6%", Text(info + "TitleAndComp/Text_Complate"));
-		Assert.Equal(MasterDBUtility.GetText(MasterDB.Instance.LocaTable.FindByPrimaryKey(1).NameTmId), Text(info + "TextBG1/Forest_Title"));
+		Assert.Equal("称号: " + MasterDBUtility.GetText(titleRecord.NameTmId), Play.Text(info + "TitleAndComp/Text_Title"));
+		Assert.Equal("ねこコンプ率    6%", Play.Text(info + "TitleAndComp/Text_Complate"));
+		Assert.Equal(MasterDBUtility.GetText(MasterDB.Instance.LocaTable.FindByPrimaryKey(1).NameTmId), Play.Text(info + "TextBG1/Forest_Title"));
 		Assert.Equal("forest1_thumb", Sprite(info + "TextBG1/ForestIcon"));
-		Assert.Equal("1234NP", Text(info + "TextBG2/TextNP"));
-		Assert.Equal("1234NP", Text(info + "TextBG3/TextTotalNP"));
-		Assert.Equal("3匹", Text(info + "TextBG4/TextTotalCatCount"));
-		Assert.Equal(DateTime.Today.ToString("yyyy年MM月dd日"), Text(info + "TextBG5/TextStartDays"));
-		Assert.False(Shown(Contents + "No_2"));
+		Assert.Equal("1234NP", Play.Text(info + "TextBG2/TextNP"));
+		Assert.Equal("1234NP", Play.Text(info + "TextBG3/TextTotalNP"));
+		Assert.Equal("3匹", Play.Text(info + "TextBG4/TextTotalCatCount"));
+		Assert.Equal(DateTime.Today.ToString("yyyy年MM月dd日"), Play.Text(info + "TextBG5/TextStartDays"));
+		Assert.False(Play.Shown(Contents + "No_2"));
 		Go("Canvas/PictureBookTab", 0.2f);
-		Assert.True(Shown(Contents + "No_2"));
+		Assert.True(Play.Shown(Contents + "No_2"));
 	}
 
 	[Fact]
 	public void SoundToggleSurvivesRestart() {
-		var dir = Play.BootHome();
+		Play.BootHome();
 		Go("Canvas/UI/SettingsButton");
 		Play.Tap("Canvas/SoundToggle");
 		Assert.Equal(0f, AudioListener.volume);
-		Play.Relaunch(dir);
+		Play.Relaunch();
 		Play.Wait(2);
 		Assert.Equal(0f, AudioListener.volume);
 		Go("Canvas/UI/SettingsButton");
@@ -121,11 +118,7 @@ public class ScreensTests {
 	public void StoreLinkOpensTheStorePage() {
 		Play.BootHome();
 		Go("Canvas/UI/SettingsButton");
-		var log = new StringWriter();
-		var stderr = Console.Error;
-		Console.SetError(log);
-		try { Play.Tap("Canvas/AppliButton"); } finally { Console.SetError(stderr); }
-		Assert.Contains("[OpenURL] https://apps.example/android", log.ToString());
+		Assert.Contains("[OpenURL] https://apps.example/android", Play.Captured(() => Play.Tap("Canvas/AppliButton")));
 	}
 
 	[Fact]
@@ -142,7 +135,7 @@ public class ScreensTests {
 			Go("Canvas/" + button);
 			Go("Canvas/CloseButton", 3);
 			Assert.Equal("Home", Application.loadedLevelName);
-			Assert.True(Shown("Canvas/UI/BookButton"));
+			Assert.True(Play.Shown("Canvas/UI/BookButton"));
 			Go("Canvas/UI/SettingsButton");
 		}
 	}

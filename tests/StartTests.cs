@@ -1,5 +1,5 @@
-// Starting the app: the first launch plays the opening into Home, a later one resumes at Home, and a
-// save of another version starts a new game.
+// Starting the app: the first launch plays the opening into Home and saves, a later one resumes at
+// Home, and a save of another version starts a new game.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -8,8 +8,8 @@ public class StartTests {
 
 	static string SaveFile => Path.Combine(Engine.FilesDir, "nsd.dat");
 
-	/// <summary>A first launch whose opening is read through with taps on the touch area.</summary>
-	static void PlayOpening() {
+	[Fact]
+	public void FirstLaunchPlaysTheOpeningIntoHomeAndALaterOneResumesThere() {
 		Play.Boot();
 		Play.Wait(1);
 		Assert.Equal(Constants.SceneNames.Opening, Application.loadedLevelName);
@@ -18,26 +18,17 @@ public class StartTests {
 			Play.Wait(0.5f);
 		}
 		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void FirstLaunchPlaysTheOpeningIntoHome() {
-		PlayOpening();
 		Play.Wait(2);
-		Assert.NotNull(GameObject.Find("Canvas/UI/Carton"));
+		Assert.True(Play.Shown("Canvas/UI/Carton"));
 		Host.Quit();
 		var saved = IxbeVia.JsonUtil.BuildFromString<JsonType.MyInfo>(File.ReadAllText(SaveFile));
 		Assert.Equal((int)Constants.TutorialState.Opening_End, saved.TutorialState);
-	}
 
-	[Fact]
-	public void LaterLaunchResumesAtHomeWithTheTutorial() {
-		PlayOpening();
-		Play.Relaunch(Play.SaveDir);
+		Play.Boot(keepSave: true);
 		Play.Wait(2);
 		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
 		Assert.Equal(Constants.TutorialState.Tutorial_1_RegisterCat_Start, NDUserData.Instance.GetTutorialState());
-		Assert.NotNull(GameObject.Find("Canvas/MessageBox"));
+		Assert.True(Play.Shown("Canvas/MessageBox"));
 	}
 
 	[Fact]
@@ -45,7 +36,7 @@ public class StartTests {
 		Play.BootHome(d => d.AddMoney(500));
 		Host.Quit();
 		File.WriteAllText(SaveFile, File.ReadAllText(SaveFile).Replace("\"Version\":1", "\"Version\":0"));
-		Play.Boot(Play.SaveDir);
+		Play.Boot(keepSave: true);
 		Play.Wait(1);
 		Assert.Equal(Constants.SceneNames.Opening, Application.loadedLevelName);
 		Assert.Equal(0, NDUserData.Instance.GetMoney());

@@ -1,4 +1,4 @@
-// Issue 5: the tutorial from Opening_End to Tutorial_End on Home, the upgrade screens and the fever,
+// The tutorial from Opening_End to Tutorial_End on Home, the upgrade screens and the fever,
 // played as a player would; the resume from the last checkpoint after a quit; the rules it rests on.
 using System;
 using System.Linq;
@@ -14,7 +14,6 @@ public class TutorialTests {
 		Reinf = "Canvas/UI/ReinforcementButton", NewClose = "Canvas/NewWindow/CloseButton";
 
 	static NDUserData User => NDUserData.Instance;
-	static bool Shown(string path) => GameObject.Find(path) != null;
 	static int[] CatIds => Host.FindAll(Cat).Select(c => c.GetComponent<CatController>().GetCatId()).ToArray();
 
 	/// <summary>A save whose tutorial the game's NDUserData has moved to state, relaunched at Home.</summary>
@@ -22,16 +21,16 @@ public class TutorialTests {
 		Play.Boot();
 		User.SetTutorialState(state);
 		prepare?.Invoke(User);
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(2);
 	}
 
 	/// <summary>Reads the shown message (and any that follows at once) through with taps on the touch screen.</summary>
 	static string Read() {
 		string read = "";
-		for (int i = 0; i < 300 && Shown(Box); i++) {
-			if (Shown("Canvas/TouchScreen")) {
-				if (GameObject.Find(Box + "/Next").GetComponent<Image>().enabled) read += GameObject.Find(Box + "/Text").GetComponent<Text>().text;
+		for (int i = 0; i < 300 && Play.Shown(Box); i++) {
+			if (Play.Shown("Canvas/TouchScreen")) {
+				if (GameObject.Find(Box + "/Next").GetComponent<Image>().enabled) read += Play.Text(Box + "/Text");
 				Host.Tap("Canvas/TouchScreen");
 			}
 			Play.Wait(0.2f);
@@ -55,7 +54,7 @@ public class TutorialTests {
 	}
 
 	static void CloseNewWindows() {
-		while (Shown(NewClose)) {
+		while (Play.Shown(NewClose)) {
 			Play.Tap(NewClose);
 			Play.Wait(0.5f);
 		}
@@ -80,7 +79,7 @@ public class TutorialTests {
 		Host.Swipe(Cat);
 		Play.Wait(2);
 		Assert.Equal(19, CatIds.Length);
-		Assert.False(Shown(Box));
+		Assert.False(Play.Shown(Box));
 		Play.Tap(Carton);
 		Assert.StartsWith("ずいぶん", Read());
 		Assert.False(Host.Tap(Carton));
@@ -93,10 +92,14 @@ public class TutorialTests {
 		Assert.Equal("ReinforcementButton", Arrow);
 		CloseNewWindows();
 
+		// 矢印の先のほかは押せない
 		Go(Reinf, "CatButton");
+		Assert.False(Host.Tap("Canvas/ForestButton") || Host.Tap("Canvas/CloseButton"));
 		Go("Canvas/CatButton", "Level2");
+		Assert.False(Host.Tap("Canvas/Frame/BackButton") || Host.Tap("Canvas/Frame/CloseButton"));
 		Go("Canvas/CatListView/Contents/CatListCell(Clone)/LevelButtonList/Level2", "OkButton");
 		Play.Tap("Canvas/CatWindow/Frame/Button/OkButton");
+		Assert.Equal(TS.Tutorial_4_ReinfCat_End, User.GetTutorialState());
 		Play.Wait(1.5f);
 		Assert.False(Host.Tap("Canvas/Frame/CloseButton"));
 		Assert.StartsWith("ねこの魂に", Read());
@@ -116,11 +119,16 @@ public class TutorialTests {
 		Assert.Equal("ReinforcementButton", Arrow);
 
 		Go(Reinf, "ForestButton");
+		Assert.False(Host.Tap("Canvas/CatButton"));
 		Go("Canvas/ForestButton", "Forest_2");
+		Assert.False(Host.Tap("Canvas/ForestListView/Content/Forest_1/Thumb") || Host.Tap("Canvas/Frame/CloseButton"));
 		Go("Canvas/ForestListView/Content/Forest_2/Thumb", "OKButton");
+		Assert.False(Host.Tap("Canvas/ForestDetail/Frame/CloseButton"));
 		Play.Tap("Canvas/ForestDetail/Frame/OKButton");
+		Assert.Equal(TS.Tutorial_7_ReinfForest_End, User.GetTutorialState());
 		Assert.Equal("CloseButton", Arrow);
 		Go("Canvas/Frame/CloseButton", null);
+		Assert.Equal("forest2", GameObject.Find("Canvas/BackGround/NormalBG").GetComponent<Image>().sprite.name);
 		Assert.StartsWith("見事じゃ\n魔法の力で", Read());
 
 		// 蝶は真ん中で止まり、タップでフィーバー
@@ -133,7 +141,7 @@ public class TutorialTests {
 		Play.Wait(16);
 		Assert.StartsWith("いやはや", Read());
 		Assert.Equal(TS.Tutorial_End, User.GetTutorialState());
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Assert.Equal(TS.Tutorial_End, User.GetTutorialState());
 	}
 
@@ -148,7 +156,7 @@ public class TutorialTests {
 		Play.Tap(Carton);
 		Play.Tap(Carton);
 		// Tutorial_2_Carton_Start は保存されず、Tutorial_1_RegisterCat_3 から
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(2);
 		Assert.StartsWith("見事じゃ\nねこは", Read());
 		Assert.Equal(2, CatIds.Length);
@@ -166,14 +174,14 @@ public class TutorialTests {
 		Play.Wait(2);
 		Play.Tap("Canvas/ForestListView/Content/Forest_2/Thumb");
 		Play.Tap("Canvas/ForestDetail/Frame/OKButton");
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(2);
 		Assert.StartsWith("見事じゃ\n魔法の力で", Read());
 		Play.Wait(1);
 		Assert.Equal(TS.Tutorial_8_Fever_1, User.GetTutorialState());
-		Play.Relaunch(Play.SaveDir);
+		Play.Relaunch();
 		Play.Wait(1);
-		Assert.True(Shown("Canvas/FeverButterfly"));
+		Assert.True(Play.Shown("Canvas/FeverButterfly"));
 		Play.Wait(4);
 		Assert.StartsWith("こいつは", Read());
 		Assert.Equal("FeverButterfly", Arrow);
