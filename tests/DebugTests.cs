@@ -54,6 +54,11 @@ public class DebugTests {
 		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
 		Assert.Equal(999999999, NDUserData.Instance.GetMoney());
 		Assert.Null(GameObject.Find("DebugMenu"));
+		// 再起動後も広告の回数は今のセーブデータで数える
+		int count = NDUserData.Instance.GetInAdTransitionCounter();
+		Play.Tap("Canvas/UI/BookButton");
+		Play.Wait(1);
+		Assert.Equal((count + 1) % 6, NDUserData.Instance.GetInAdTransitionCounter());
 		Play.Tap("/Commons/Debug/DebugButton");
 		Play.Press("Reset");
 		Play.Wait(3);
