@@ -107,8 +107,12 @@ public static class Host {
 		return n >= 1 && n <= all.Count ? all[n - 1] : null;
 	}
 
-	/// <summary>The shown cover that a tap on go stops at, if any.</summary>
+	/// <summary>The shown cover that a tap on go stops at, if any (go itself when a CanvasGroup lets touches through it).</summary>
 	private static GameObject CoverOf(GameObject go) {
+		for (var t = go.transform; t != null; t = t.parent) {
+			var group = t.GetComponent<CanvasGroup>();
+			if (group != null && !group.blocksRaycasts) return go;
+		}
 		foreach (var cover in UnityEngine.Object.FindObjectsOfType<Cover>()) {
 			if (cover.Hides(go)) return cover.gameObject;
 		}

@@ -17,7 +17,6 @@ namespace UnityEngine
 		}
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static Object Load(string path, Type type)
 		{
 			if (cache.TryGetValue((path, type), out var hit) && hit != null) return hit;
@@ -71,23 +70,18 @@ namespace UnityEngine
 		static Sprite LoadSprite(string file)
 		{
 			var t = LoadTexture(file);
-			if (t == null) return null;
-			var s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-			s.name = t.name;
-			return s;
+			return t == null ? null : Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
 		}
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] data) { this.data = data; }
-		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture2D : Object
 	{
@@ -237,9 +231,8 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
 	}
 
 	public class AudioClip : Object
@@ -274,9 +267,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		[NonSerialized] bool playing;
 		[NonSerialized] float startTime;
 
@@ -285,34 +276,29 @@ namespace UnityEngine
 		{
 			playing = true;
 			startTime = Time.time;
-			Say("play", clip, volume);
+			Say("play", clip, 1f);
 		}
 		public void Stop()
 		{
-			if (playing) Say("stop", clip, volume);
+			if (playing) Say("stop", clip, 1f);
 			playing = false;
 		}
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-		public void PlayOneShot(AudioClip clip, float volumeScale) => Say("play", clip, volume * volumeScale);
+		public void PlayOneShot(AudioClip clip, float volumeScale) => Say("play", clip, volumeScale);
 		void Say(string what, AudioClip c, float v) =>
 			Console.Error.WriteLine("[Audio] " + what + " " + (c == null ? "(no clip)" : c.name) + (loop && what == "play" && c == clip ? " (loop)" : "")
-				+ (mute || v * AudioListener.volume <= 0 ? " (silent)" : ""));
+				+ (v * AudioListener.volume <= 0 ? " (silent)" : ""));
 		void OnDisable() => playing = false;
 	}
 
 	public struct AnimatorStateInfo
 	{
-		internal string state;
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool IsName(string name) => state == name;
 	}
 
 	public sealed class Animator : Behaviour
 	{
 		List<string> names = new List<string>();
 		List<float> lengths = new List<float>();
-		public float speed = 1f;
 		[NonSerialized] string state;
 		[NonSerialized] float elapsed;
 
@@ -321,7 +307,6 @@ namespace UnityEngine
 		{
 			names.Add(name);
 			lengths.Add(length);
-			if (string.IsNullOrEmpty(state) && names.Count == 1 && onEnabled) state = name;
 		}
 		float Length(string s) { int i = names.IndexOf(s); return i < 0 ? 1f : lengths[i]; }
 
@@ -335,9 +320,9 @@ namespace UnityEngine
 		{
 			if (!isActiveAndEnabled) return default;
 			float len = Length(state);
-			return new AnimatorStateInfo { state = state, length = len, normalizedTime = len > 0 ? elapsed / len : 1f };
+			return new AnimatorStateInfo { normalizedTime = len > 0 ? elapsed / len : 1f };
 		}
-		internal void Advance(float dt) => elapsed += dt * speed;
+		internal void Advance(float dt) => elapsed += dt;
 		void OnEnable()
 		{
 			state = names.Count > 0 ? names[0] : "";

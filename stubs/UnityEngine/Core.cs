@@ -7,7 +7,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
 	public class Object
 	{
@@ -17,7 +17,6 @@ namespace UnityEngine
 		[NonSerialized] string objName = "";
 		public HideFlags hideFlags { get; set; }
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 		internal Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.objName = objName + "(Clone)"; return o; }
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
@@ -28,9 +27,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -39,21 +36,13 @@ namespace UnityEngine
 			go.dontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null);
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Engine.Clone(original, parent, worldPositionStays, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, false, (position, rotation));
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, false, (position, rotation));
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, false, (position, rotation));
 
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type) => Engine.SceneObjects().Where(g => g.activeInHierarchy)
-			.SelectMany(g => g.comps.Cast<Object>().Prepend(g)).Where(o => type.IsInstanceOfType(o)
-				&& (!(o is Behaviour b) || b.enabled)).ToArray();
+		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneObjects().Where(g => g.activeInHierarchy)
+			.SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().Where(o => !(o is Behaviour b) || b.enabled).ToArray();
 	}
 
 	public sealed class GameObject : Object
@@ -62,15 +51,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool inScene, pending, dontDestroy, dying;
 		[NonSerialized] bool active = true;
 		[NonSerialized] Transform tr;
-		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, typeof(Transform)) { }
-		public GameObject(string name, params Type[] components) : this(name, typeof(Transform))
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, Type transformType, bool active = true)
 		{
 			this.name = name;
@@ -90,7 +72,6 @@ namespace UnityEngine
 			active = value;
 			Engine.Refresh(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		internal void Attach(Component c) { c.go = this; comps.Add(c); }
 
@@ -98,8 +79,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				if (type == typeof(RectTransform) && !(tr is RectTransform)) ReplaceTransform(new RectTransform());
@@ -135,12 +115,6 @@ namespace UnityEngine
 			Walk(this);
 			return list.ToArray();
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (var t = tr; t != null; t = t.parent)
-				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T c) return c;
-			return default;
-		}
 
 		// Unity's GameObject.Find: active objects only; "/A/B" from a root, "A/B" any path ending so.
 		public static GameObject Find(string name)
@@ -169,15 +143,10 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject go;
 		public GameObject gameObject => go;
 		public Transform transform => go?.transform;
-		public string tag { get => go.tag; set => go.tag = value; }
 		public override string name { get => go.name; set => go.name = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 	}
 
 	public class Transform : Component, IEnumerable
@@ -242,8 +211,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 		public Transform Find(string path)
@@ -266,8 +233,6 @@ namespace UnityEngine
 			s.Remove(this);
 			s.Insert(Mathf.Clamp(index, 0, s.Count), this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 	}
 
 	public sealed class RectTransform : Transform
@@ -284,11 +249,6 @@ namespace UnityEngine
 		public Vector2 anchorMin { get => aMin; set => aMin = value; }
 		public Vector2 anchorMax { get => aMax; set => aMax = value; }
 		public Vector2 pivot { get => piv; set => piv = value; }
-		public Vector2 anchoredPosition
-		{
-			get => localPosition;
-			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-		}
 		public Rect rect => new Rect(-piv.x * size.x, -piv.y * size.y, size.x, size.y);
 	}
 
@@ -307,9 +267,5 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopRoutine(r => r.handle == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopRoutine(r => r.it == routine);
-		public void StopAllCoroutines() => Engine.StopRoutine(r => r.owner == this);
-		public static void print(object message) => Debug.Log(message);
 	}
 }

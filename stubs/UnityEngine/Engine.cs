@@ -24,12 +24,11 @@ namespace UnityEngine
 		internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<Behaviour> startQueue = new List<Behaviour>();
 		static readonly List<Routine> routines = new List<Routine>();
-		static readonly List<(Object o, float at)> destroyQueue = new List<(Object, float)>();
+		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<(string name, AsyncOperation op)> loadQueue = new List<(string, AsyncOperation)>();
 		static readonly List<string> sceneNames = new List<string>();
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
-		internal static int loadedLevel = -1;
 		internal static string loadedLevelName = "";
 
 		// ---- host API ----
@@ -87,9 +86,9 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			foreach (var r in routines.Where(r => r.wait is WaitForEndOfFrame).ToList())
 				if (!r.done) Advance(r);
-			var due = destroyQueue.Where(d => d.at <= Time.time).ToList();
-			destroyQueue.RemoveAll(d => d.at <= Time.time);
-			foreach (var d in due) DestroyNow(d.o);
+			var due = destroyQueue.ToList();
+			destroyQueue.Clear();
+			foreach (var o in due) DestroyNow(o);
 			var loads = loadQueue.ToList();
 			loadQueue.Clear();
 			foreach (var l in loads) DoLoad(l.name, l.op);
@@ -104,7 +103,6 @@ namespace UnityEngine
 			scope = Scope.Runtime;
 			Resources.Forget(null);
 			Time.Reset();
-			loadedLevel = -1;
 			loadedLevelName = "";
 			TouchCount = 0;
 			AudioListener.volume = 1f;
@@ -194,7 +192,7 @@ namespace UnityEngine
 		}
 
 		// ---- destroy ----
-		internal static void ScheduleDestroy(Object o, float t) => destroyQueue.Add((o, Time.time + t));
+		internal static void ScheduleDestroy(Object o) => destroyQueue.Add(o);
 		internal static void DestroyNow(Object o)
 		{
 			if (o.destroyed) return;
@@ -297,7 +295,6 @@ namespace UnityEngine
 			else
 			{
 				foreach (var g in RootObjects.Where(g => !g.dontDestroy)) DestroyNow(g);
-				loadedLevel = idx;
 				loadedLevelName = name;
 				var prev = (scope, deferred);
 				scope = Scope.Builder;
@@ -324,7 +321,7 @@ namespace UnityEngine
 			var made = new List<GameObject>();
 			GameObject Build(GameObject s, Transform p)
 			{
-				var g = new GameObject(s.name, s.transform.GetType(), s.activeSelf) { tag = s.tag, layer = s.layer, hideFlags = s.hideFlags };
+				var g = new GameObject(s.name, s.transform.GetType(), s.activeSelf) { hideFlags = s.hideFlags };
 				map[s] = g;
 				map[s.transform] = g.transform;
 				made.Add(g);
@@ -408,13 +405,6 @@ namespace UnityEngine
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction { internal Engine.Routine routine; }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }

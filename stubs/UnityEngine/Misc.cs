@@ -8,24 +8,19 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
-			time += deltaTime;
+			deltaTime = dt;
+			time += dt;
 			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+			time = deltaTime = realtimeSinceStartup = 0;
 			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 
@@ -40,22 +35,15 @@ namespace UnityEngine
 		public static int height => 1136;
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug
 	{
 		public static void Log(object message) => Write(LogType.Log, message);
-		public static void Log(object message, Object context) => Write(LogType.Log, message);
 		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
 		public static void LogError(object message) => Write(LogType.Error, message);
-		public static void LogError(object message, Object context) => Write(LogType.Error, message);
-		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 		public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
-		public static void LogException(Exception e, Object context) => LogException(e);
 
 		static void Write(LogType type, object message, string stack = "")
 		{
@@ -79,17 +67,14 @@ namespace UnityEngine
 			try { h(condition, stack, type); }
 			catch (Exception e) { Console.Error.WriteLine("[Error] " + e); }
 		}
-		public static string persistentDataPath => Directory.CreateDirectory(Engine.FilesDir).FullName;
 		public static string temporaryCachePath => Directory.CreateDirectory(Engine.CacheDir).FullName;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static int loadedLevel => Engine.loadedLevel;
 		public static string loadedLevelName => Engine.loadedLevelName;
 		public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name);
 		public static void OpenURL(string url) => Console.Error.WriteLine("[OpenURL] " + url);
 	}
 
 	// Answers UnityPlayer.currentActivity.getApplicationContext().getFilesDir()/getCacheDir().getPath() with this machine's folders.
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		readonly string path;
 		public AndroidJavaObject(string className, params object[] args) { }
@@ -101,14 +86,13 @@ namespace UnityEngine
 				"getApplicationContext" => new AndroidJavaObject(null, true),
 				"getFilesDir" => new AndroidJavaObject(Directory.CreateDirectory(Engine.FilesDir).FullName, true),
 				"getCacheDir" => new AndroidJavaObject(Directory.CreateDirectory(Engine.CacheDir).FullName, true),
-				"getPath" or "getCanonicalPath" or "getAbsolutePath" => path,
+				"getPath" => path,
 				_ => null,
 			};
 			if (r == null) Debug.LogWarning("AndroidJavaObject." + method + " is not available here");
 			return r is T t ? t : default;
 		}
 		public T GetStatic<T>(string field) => field == "currentActivity" && typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null, true) : default;
-		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{
@@ -126,7 +110,7 @@ namespace UnityEngine
 					foreach (var c in g.comps)
 						if (c is Camera cam && cam.isActiveAndEnabled)
 						{
-							if (g.tag == "MainCamera" || g.name == "Main Camera") return cam;
+							if (g.name == "Main Camera") return cam;
 							first ??= cam;
 						}
 				return first;
@@ -164,20 +148,10 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)] public abstract class PropertyAttribute : Attribute { }
-	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
-	public sealed class HideInInspector : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type t0, Type t1 = null, Type t2 = null) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
+		public Type m_Type0;
+		public RequireComponent(Type t0) { m_Type0 = t0; }
 	}
 }

@@ -34,20 +34,17 @@ namespace UnityEngine.Events
 			}
 			return changed ? Delegate.CreateDelegate(d.GetType(), copy, d.Method) : d;
 		}
-		public void RemoveAllListeners() => calls.Clear();
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveListener(UnityAction call) => calls.Remove(call);
 		public void Invoke() { foreach (UnityAction a in calls.ToList()) a(); }
 	}
 
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToList()) a(arg0); }
 	}
 }
@@ -57,7 +54,6 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour
 	{
@@ -80,27 +76,19 @@ namespace UnityEngine.EventSystems
 	{
 		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position;
-		public Vector2 pressPosition;
-		public InputButton button;
-		public int pointerId;
-		public int clickCount;
 	}
 }
 
 namespace UnityEngine
 {
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal }
 
 	public sealed class Canvas : Behaviour { }
 
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 
 	public static class RectTransformUtility
@@ -119,7 +107,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
@@ -130,7 +117,6 @@ namespace UnityEngine.UI
 		public string text = "";
 		public int fontSize = 14;
 		public FontStyle fontStyle;
-		public TextAnchor alignment;
 
 		// No wrapping: widest line (0.6 em per ASCII / half-width char, 1 em otherwise) by lines * 1.2 em.
 		public float preferredWidth => string.IsNullOrEmpty(text) ? 0 :
@@ -141,37 +127,21 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public bool IsInteractable()
-		{
-			if (!interactable) return false;
-			for (var t = transform; t != null; t = t.parent)
-				foreach (var g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.enabled) continue;
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) return true;
-				}
-			return true;
-		}
+		public bool IsInteractable() => interactable;
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && IsInteractable()) onClick.Invoke();
-		}
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler
+	public class Toggle : Selectable
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
@@ -181,34 +151,19 @@ namespace UnityEngine.UI
 			get => on;
 			set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
 		}
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && IsInteractable()) isOn = !isOn;
-		}
 	}
 
 	public class GridLayoutGroup : UIBehaviour
 	{
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+		public enum Constraint { Flexible, FixedColumnCount }
 		public Vector2 cellSize = new Vector2(100, 100);
 		public Vector2 spacing;
 		public Constraint constraint;
 		public int constraintCount = 2;
 
 		int Count => transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-		int Columns
-		{
-			get
-			{
-				int n = Math.Max(Count, 1);
-				switch (constraint)
-				{
-					case Constraint.FixedColumnCount: return constraintCount;
-					case Constraint.FixedRowCount: return (n + constraintCount - 1) / constraintCount;
-					default: return Math.Max(1, (int)((rectTransform.sizeDelta.x + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
-				}
-			}
-		}
+		int Columns => constraint == Constraint.FixedColumnCount ? constraintCount
+			: Math.Max(1, (int)((rectTransform.sizeDelta.x + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
 		RectTransform rectTransform => transform as RectTransform;
 		public float preferredHeight
 		{

@@ -3,12 +3,8 @@ using System;
 
 namespace Spine {
 	public class ExposedList<T> {
-		public T[] Items;
+		public T[] Items = new T[0];
 		public int Count;
-
-		public ExposedList (int capacity = 0) {
-			Items = new T[capacity];
-		}
 
 		public void Add (T item) {
 			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));

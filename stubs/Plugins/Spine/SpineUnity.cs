@@ -2,7 +2,6 @@
 using UnityEngine;
 
 public class SkeletonRenderer : MonoBehaviour {
-	public Spine.Skeleton skeleton;
 }
 
 /// <summary>Ties this transform to the skeleton bone of that name.</summary>

@@ -7,7 +7,6 @@ namespace GoogleMobileAds.Api
 	{
 		private readonly AdSize size;
 		private readonly AdPosition position;
-		private bool loaded;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
@@ -17,17 +16,10 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			loaded = true;
 			Console.Error.WriteLine("[Ad] banner " + size + " shown at " + position);
 		}
 
 		// Already visible once loaded (there is no Hide to undo).
 		public void Show() { }
-
-		public void Destroy()
-		{
-			if (loaded) Console.Error.WriteLine("[Ad] banner removed");
-			loaded = false;
-		}
 	}
 }

@@ -6,7 +6,6 @@ namespace GoogleMobileAds.Api
 {
 	public class InterstitialAd
 	{
-		public event EventHandler<EventArgs> AdLoaded;
 		public event EventHandler<EventArgs> AdClosed;
 
 		private bool loaded;
@@ -16,7 +15,6 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request)
 		{
 			loaded = true;
-			AdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
 		public bool IsLoaded() { return loaded; }
@@ -28,7 +26,5 @@ namespace GoogleMobileAds.Api
 			Console.Error.WriteLine("[Ad] interstitial shown");
 			AdClosed?.Invoke(this, EventArgs.Empty);
 		}
-
-		public void Destroy() { loaded = false; }
 	}
 }
