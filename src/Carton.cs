@@ -197,6 +197,8 @@ public class Carton : MonoBehaviour
 		// capped at MagicMax.
 		int m = sec / RecoveryMagicTime;
 		this.magic = m + ndUserData.GetLastMagic ();
+		// 回復した分だけ時刻を進め、Update の自然回復で二重に数えない
+		ndUserData.SetLastMagicDateTime( ndUserData.GetLastMagicDateTime ().AddSeconds( m * RecoveryMagicTime ) );
 
 		if (this.magic > MagicMax) {
 			this.RecoveryMagic ();

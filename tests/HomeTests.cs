@@ -83,6 +83,9 @@ public class HomeTests {
 		Play.Wait(0.1f);
 		Assert.Equal("2", Play.Text(Carton + "/MagicText"));
 		Play.Tap(Carton);
+		// 起動前の 2 分で 24 回復し、一度だけ数える
+		Play.BootHome(d => { d.SetMagic(10); d.SetLastMagicDateTime(DateTime.Now.AddSeconds(-120)); });
+		Assert.Equal("34", Play.Text(Carton + "/MagicText"));
 	}
 
 	[Fact]

@@ -79,6 +79,7 @@ public class UpgradeTests {
 		Assert.Equal((false, false, true), (Play.Shown(Forest + "1/Lock"), Play.Shown(Forest + "2/Lock"), Play.Shown(Forest + "3/Lock")));
 		Play.Tap(Forest + "2/Thumb");
 		Assert.Equal("30NP", Play.Text("Canvas/ForestDetail/Frame/Money"));
+		Assert.False(Host.Tap(Forest + "1/Thumb")); // the open detail lies over the list
 		Assert.True(Play.Shown("Canvas/ForestDetail/Frame/NGButton"));
 		Assert.False(Host.Tap("Canvas/ForestDetail/Frame/OKButton"));
 		Play.Tap("Canvas/ForestDetail/Frame/CloseButton");

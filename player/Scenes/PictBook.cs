@@ -53,6 +53,9 @@ public static partial class Scenes {
 		blackScreen.gameObject.SetActive(false);
 		var detail = Build.Node<CatDetailView>("CatDetailView", canvas);
 		var d = detail.gameObject;
+		// 詳細と暗幕は下の一覧やタブへのタップを止める
+		Build.Covers(blackScreen.gameObject);
+		Build.Covers(d);
 		Build.Set(detail, "blackScreenGO", blackScreen.gameObject);
 		Build.Set(detail, "catThumbnailImage", Build.Image(d, "Thumbnail"));
 		Build.Set(detail, "catNoText", Build.Text(d, "CatNo"));

@@ -18,6 +18,7 @@ public static partial class Scenes {
 		var close = ReinfCloseButton(frame, receiver.OnPressCloseButton, TS.Tutorial_4_ReinfCat_End);
 
 		var detail = Build.Node<ReinfocementCatDetail>("CatWindow", canvas);
+		Build.Covers(detail.gameObject);
 		var window = Build.Node("Frame", detail.gameObject);
 		Build.Set(detail, "thumbnail", Build.Image(window, "Thumbnail"));
 		foreach (var (field, label) in new[] { ("nameText", ""), ("levelText", "レベル"), ("currentMoneyText", "いまのNP"),
@@ -29,7 +30,7 @@ public static partial class Scenes {
 		var buttons = Build.Node("Button", window);
 		var ok = Build.Button(buttons, "OkButton", detail.OnPressOKButton);
 		Build.Text(ok.gameObject, "Text", "魔法をかける");
-		foreach (var (field, name, text) in new[] { ("notEnoughMoney", "NotEnoughMoney", "NPが足りません"), ("notEnoughGetCat", "NotEnoughGetCat", "ねこが足りません") }) {
+		foreach (var (field, name, text) in new[] { ("notEnoughGetCat", "NotEnoughGetCat", "ねこが足りません"), ("notEnoughMoney", "NotEnoughMoney", "NPが足りません") }) {
 			var warning = Build.Image(buttons, name).gameObject;
 			Build.Covers(warning, ok.gameObject);
 			Build.Text(warning, "Text", text);

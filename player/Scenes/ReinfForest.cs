@@ -17,6 +17,7 @@ public static partial class Scenes {
 		var close = ReinfCloseButton(frame, receiver.OnPressCloseButton, TS.Tutorial_7_ReinfForest_End);
 
 		var detail = Build.Node<ReinfocementForestDetail>("ForestDetail", canvas);
+		Build.Covers(detail.gameObject);
 		var window = Build.Node("Frame", detail.gameObject);
 		Build.Set(detail, "thumbObj", Build.Image(window, "Thumb"));
 		Build.Set(detail, "numberText", Build.Text(window, "Number", "森の様子："));

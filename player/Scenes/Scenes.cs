@@ -69,7 +69,9 @@ public static partial class Scenes {
 			Build.Set(box, "textOutline" + side, Build.Text(box.gameObject, "TextOutline" + side));
 		}
 		Build.Set(box, "messageText", Build.Text(box.gameObject, "MessageText"));
-		Build.Image(canvas, "Skip").gameObject.AddComponent<SkipButton>();
+		var skip = Build.Image(canvas, "Skip");
+		skip.sprite = Build.Placeholder("skip");
+		skip.gameObject.AddComponent<SkipButton>();
 		Build.Button(canvas, "TouchArea", control.OnTouch).GetComponent<Image>().color = Color.clear;
 		Build.Set(control, "messageBox", box);
 		Build.Set(control, "background", background);
