@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,17 +18,12 @@ public class BgmPlayer : MonoBehaviour {
 	}
 
 	private AudioSource source;
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
 	/// <summary>
 	/// path が null なら停止する。
 	/// </summary>
 	public void Swap(string path, bool loop) {
-		AudioClip clip = null;
-		if (path != null && !clips.TryGetValue(path, out clip)) {
-			clip = Resources.Load<AudioClip>(path);
-			clips[path] = clip;
-		}
+		AudioClip clip = path != null ? Resources.Load<AudioClip>(path) : null;
 		if (clip != null && clip == source.clip && source.isPlaying) {
 			return;
 		}

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 効果音の再生。初回使用時に常駐オブジェクトを作る。クリップは読み込み後キャッシュする。
+/// 効果音の再生。初回使用時に常駐オブジェクトを作る。クリップは Resources から読む。
 /// </summary>
 public class SePlayer : MonoBehaviour {
 	private static SePlayer instance;
@@ -19,18 +18,13 @@ public class SePlayer : MonoBehaviour {
 	}
 
 	private AudioSource source;
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
 	public void Play(string path) {
 		Play(path, 1f);
 	}
 
 	public void Play(string path, float volume) {
-		AudioClip clip;
-		if (!clips.TryGetValue(path, out clip)) {
-			clip = Resources.Load<AudioClip>(path);
-			clips[path] = clip;
-		}
+		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (clip != null) {
 			source.PlayOneShot(clip, volume);
 		}
