@@ -171,9 +171,7 @@ public class ReinfocementForestDetail : MonoBehaviour {
 			// ロックを外す
 			currentCellAttentionBadge.SetActive(false);
 			// 次の森がアンロックできなくなったら「!」を消す
-			if (nextCellAttentionBadge != null && nextLocaRecord != null && ndUserData.GetMoney() <= nextLocaRecord.Price) {
-				// Uses <=, so the next badge is also cleared when remaining money equals the next
-				// price, unlike the cell's >= rule for showing it.
+			if (nextCellAttentionBadge != null && nextLocaRecord != null && ndUserData.GetMoney() < nextLocaRecord.Price) {
 				nextCellAttentionBadge.SetActive (false);
 			}
 		}

@@ -85,15 +85,18 @@ public class UpgradeTests {
 		Play.Tap("Canvas/ForestDetail/Frame/CloseButton");
 		Assert.False(Host.Tap(Forest + "3/Thumb")); // locked
 		Assert.Equal(1, user.GetUnlockLocation());
-		user.AddMoney(20);
+		user.AddMoney(1010);
+		Go("Canvas/Frame/BackButton"); // the list sets its badges by the NP it finds
+		Go("Canvas/ForestButton");
 		Play.Tap(Forest + "1/Thumb");
 		Assert.Equal(("森の様子：1", "解放済み"), (Play.Text("Canvas/ForestDetail/Frame/Number"), Play.Text("Canvas/ForestDetail/Frame/Money")));
 		Play.Tap("Canvas/ForestDetail/Frame/CloseButton");
 		Play.Tap(Forest + "2/Thumb");
 		Assert.False(Play.Shown("Canvas/ForestDetail/Frame/NGButton"));
 		Play.Tap("Canvas/ForestDetail/Frame/OKButton");
-		Assert.Equal((2, 2, 10L), (user.GetCurrentLocation(), user.GetUnlockLocation(), user.GetMoney()));
+		Assert.Equal((2, 2, 1000L), (user.GetCurrentLocation(), user.GetUnlockLocation(), user.GetMoney()));
 		Assert.False(Play.Shown(Forest + "3/Lock"));
+		Assert.True(Play.Shown(Forest + "3/AttentionBadge")); // 1000 NP left buys forest 3
 
 		Go("Canvas/Frame/CloseButton");
 		Assert.Equal("forest2", GameObject.Find("Canvas/BackGround/NormalBG").GetComponent<Image>().sprite.name);
