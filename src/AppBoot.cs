@@ -45,6 +45,8 @@ public class AppBoot : MonoBehaviour {
 		if (ndUserData.GetTutorialState() == Constants.TutorialState.Opening_Start) {
 			sceneChanger.Next(Constants.SceneNames.Opening, null, false, new FadeSceneTransition(SceneTransition.Mode.Auto));
 		} else {
+			// オープニングが無いので、すぐにバナーを出す
+			RequestAdBanner();
 			sceneChanger.Next(Constants.SceneNames.Home, null, false, new FadeSceneTransition(SceneTransition.Mode.Manual));
 		}
 	}

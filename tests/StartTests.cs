@@ -7,11 +7,11 @@ using Xunit;
 public class StartTests {
 
 	static string SaveFile => Path.Combine(Engine.FilesDir, "nsd.dat");
+	static int Banners(string log) => log.Split("[Ad] banner").Length - 1;
 
 	[Fact]
 	public void FirstLaunchPlaysTheOpeningIntoHomeAndALaterOneResumesThere() {
-		Play.Boot();
-		Play.Wait(1);
+		Assert.Equal(0, Banners(Play.Captured(() => { Play.Boot(); Play.Wait(1); }))); // the opening asks for it at its end
 		Assert.Equal(Constants.SceneNames.Opening, Application.loadedLevelName);
 		for (int i = 0; i < 100 && Application.loadedLevelName != Constants.SceneNames.Home; i++) {
 			Host.Tap("Canvas/TouchArea");
@@ -24,8 +24,7 @@ public class StartTests {
 		var saved = IxbeVia.JsonUtil.BuildFromString<JsonType.MyInfo>(File.ReadAllText(SaveFile));
 		Assert.Equal((int)Constants.TutorialState.Opening_End, saved.TutorialState);
 
-		Play.Boot(keepSave: true);
-		Play.Wait(2);
+		Assert.Equal(1, Banners(Play.Captured(() => { Play.Boot(keepSave: true); Play.Wait(2); })));
 		Assert.Equal(Constants.SceneNames.Home, Application.loadedLevelName);
 		Assert.Equal(Constants.TutorialState.Tutorial_1_RegisterCat_Start, NDUserData.Instance.GetTutorialState());
 		Assert.True(Play.Shown("Canvas/MessageBox"));
