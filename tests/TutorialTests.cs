@@ -182,6 +182,7 @@ public class TutorialTests {
 		Play.Relaunch();
 		Play.Wait(1);
 		Assert.True(Play.Shown("Canvas/FeverButterfly"));
+		Assert.False(Host.Tap("Canvas/FeverButterfly")); // 止まってメッセージが促すまでは押せない
 		Play.Wait(4);
 		Assert.StartsWith("こいつは", Read());
 		Assert.Equal("FeverButterfly", Arrow);

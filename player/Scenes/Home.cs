@@ -56,7 +56,7 @@ public static partial class Scenes {
 		review.SetActive(false);
 		ui.SetActive(false);
 
-		var butterfly = Build.Button(c, "FeverButterfly");
+		var butterfly = ReinfLock(Build.Button(c, "FeverButterfly"), TS.Tutorial_8_Fever_3);
 		butterfly.GetComponent<Image>().sprite = Build.Placeholder("butterfly");
 		var feverMove = butterfly.gameObject.AddComponent<FeverMove>();
 		var logoController = Build.Node<FeverLogoController>("FeverLogoController", c);
