@@ -43,8 +43,10 @@ public class AnimationDialog : Dialog
                               break;
                         case Status.Close:
                               // The dialog is destroyed only after the close animation finishes,
-                              // so Close must be called to end an AnimationDialog normally.
-                              if (this.IsFinishAnimation(this.animator, 0))
+                              // so Close must be called to end an AnimationDialog normally. Play
+                              // takes effect at the next animator update, so until then the state
+                              // read here is still the finished open animation.
+                              if (this.animator.GetCurrentAnimatorStateInfo(0).IsName("CloseDialogAnim") && this.IsFinishAnimation(this.animator, 0))
                               {
                                     this.Finish();
                               }

@@ -105,6 +105,8 @@ public class DebugTests {
 		Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
 		Assert.Contains("Dialogs/OkDialog(Clone)/Text: \"Hi\"", Host.Show());
 		Play.Tap(Dialogs + "OkDialog(Clone)/Button");
+		// 閉じるアニメーションが終わるまでは残る
+		Assert.NotNull(GameObject.Find(Dialogs + "OkDialog(Clone)"));
 		Play.Wait(1);
 		Assert.NotNull(GameObject.Find(Dialogs + "Panel"));
 		Assert.Equal((330, 212), Size("YesNoDialog(Clone)"));

@@ -293,6 +293,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public float normalizedTime { get; internal set; }
+		internal string name;
+		public bool IsName(string name) => this.name == name;
 	}
 
 	public sealed class Animator : Behaviour
@@ -301,6 +303,8 @@ namespace UnityEngine
 		List<float> lengths = new List<float>();
 		[NonSerialized] string state;
 		[NonSerialized] float elapsed;
+		[NonSerialized] string pending;
+		[NonSerialized] float pendingElapsed;
 
 		// Host API: the first added state is the default one.
 		public void AddState(string name, float length)
@@ -310,23 +314,29 @@ namespace UnityEngine
 		}
 		float Length(string s) { int i = names.IndexOf(s); return i < 0 ? 1f : lengths[i]; }
 
+		// As in Unity, the state changes at the animator's next update, which runs after Update.
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			if (stateName == state && float.IsNegativeInfinity(normalizedTime)) return;
-			state = stateName;
-			elapsed = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime * Length(stateName);
+			pending = stateName;
+			pendingElapsed = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime * Length(stateName);
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (!isActiveAndEnabled) return default;
 			float len = Length(state);
-			return new AnimatorStateInfo { normalizedTime = len > 0 ? elapsed / len : 1f };
+			return new AnimatorStateInfo { normalizedTime = len > 0 ? elapsed / len : 1f, name = state };
 		}
-		internal void Advance(float dt) => elapsed += dt;
+		internal void Advance(float dt)
+		{
+			if (pending == null) { elapsed += dt; return; }
+			(state, elapsed, pending) = (pending, pendingElapsed, null);
+		}
 		void OnEnable()
 		{
 			state = names.Count > 0 ? names[0] : "";
 			elapsed = 0;
+			pending = null;
 		}
 	}
 }

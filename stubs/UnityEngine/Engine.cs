@@ -67,8 +67,6 @@ namespace UnityEngine
 				if (!b.destroyed && b.onEnabled && !b.started) { b.started = true; Call(b, "Start"); }
 			input?.Invoke();
 			CallAll("FixedUpdate");
-			foreach (var b in behaviours.ToList())
-				if (b is Animator a && a.onEnabled && !a.destroyed) a.Advance(Time.deltaTime);
 			CallAll("Update");
 			foreach (var r in routines.ToList())
 			{
@@ -83,6 +81,8 @@ namespace UnityEngine
 				};
 				if (ready) Advance(r);
 			}
+			foreach (var b in behaviours.ToList())
+				if (b is Animator a && a.onEnabled && !a.destroyed) a.Advance(Time.deltaTime);
 			CallAll("LateUpdate");
 			foreach (var r in routines.Where(r => r.wait is WaitForEndOfFrame).ToList())
 				if (!r.done) Advance(r);
