@@ -72,8 +72,8 @@ public class Carton : MonoBehaviour
 	private void MovieButtonState()
 	{
 		if (moviePlayer != null) {
-			// Shown only when magic is below 50 and the player reports not Ready.
-			this.movieButton.SetActive (!moviePlayer.Ready && magic < ShowMovieMagic);
+			// Shown only when magic is below 50 and the player has a movie Ready to play.
+			this.movieButton.SetActive (moviePlayer.Ready && magic < ShowMovieMagic);
 		} else {
 			Debug.Log ("moviePlayer == null : ムービープレイヤーがありません");
 			this.movieButton.SetActive (false);

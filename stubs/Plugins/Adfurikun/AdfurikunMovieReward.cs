@@ -1,5 +1,5 @@
 // Stand-in for the Adfurikun reward-movie SDK (AdfurikunMovieRewardUtility and its AdfurikunMoviePlayer):
-// a plain singleton made on first use; a movie "plays" for one frame, then the reward callback runs.
+// a plain singleton made on first use; a movie is always loaded, "plays" for one frame, then the reward callback runs.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -25,20 +25,20 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 
 public class AdfurikunMoviePlayer : AdfurikunMovieRewardUtility
 {
-	// 再生中は true (動画が画面を覆っている間)。
-	public bool Ready { get; private set; }
+	// 再生できる動画が読み込まれていれば true。再生中は false で、終わると次の動画がすぐ読み込まれる。
+	public bool Ready { get; private set; } = true;
 
 	public void PlayMovie(Action onFinished)
 	{
-		if (!Ready) StartCoroutine(Play(onFinished));
+		if (Ready) StartCoroutine(Play(onFinished));
 	}
 
 	private IEnumerator Play(Action onFinished)
 	{
-		Ready = true;
+		Ready = false;
 		yield return null;
 		Console.Error.WriteLine("[Movie] reward movie played");
-		Ready = false;
+		Ready = true;
 		onFinished?.Invoke();
 	}
 }
