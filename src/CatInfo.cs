@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 public class CatInfo {
 	public enum CatStatus {
@@ -13,7 +14,7 @@ public class CatInfo {
 	public CatStatus catStatus;
 
 	public void Initialize(int id) {
-		// Local time; ToJsonType writes it with the current culture's format.
+		// Local time; ToJsonType writes it in the round-trip format, whatever the culture.
 		startDateTime = System.DateTime.Now;
 		catStatus = CatStatus.Fire;
 		catId = id;
@@ -26,9 +27,8 @@ public class CatInfo {
 	}
 
 	public void Parse(JsonType.CatInfo jsonCatInfo) {
-		// DateTime.Parse uses the current culture, so a save written under another culture may
-		// fail to parse.
-		startDateTime = DateTime.Parse (jsonCatInfo.StartDateTime);
+		// 端末の言語や地域を変えても読めるよう、カルチャに依らない形式で読む
+		startDateTime = DateTime.Parse (jsonCatInfo.StartDateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 		catId = jsonCatInfo.CatID;
 		// The stored int is cast straight to CatStatus, so the enum order must not change.
 		catStatus = (CatStatus)jsonCatInfo.CatStatus;
@@ -38,7 +38,7 @@ public class CatInfo {
 		JsonType.CatInfo jsonCatInfo = new JsonType.CatInfo ();
 		jsonCatInfo.CatID = catId;
 		jsonCatInfo.CatStatus = (int)catStatus;
-		jsonCatInfo.StartDateTime = startDateTime.ToString ();
+		jsonCatInfo.StartDateTime = startDateTime.ToString ("o", CultureInfo.InvariantCulture);
 
 		return jsonCatInfo;
 	}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 
@@ -472,13 +473,12 @@ public sealed class NDUserData
         saveData.TotalMoney = myInfo.TotalMoney;
         saveData.TotalCatCount = myInfo.TotalCatCount;
         saveData.LastMagic = myInfo.LastMagic;
-        // Dates are written with DateTime.ToString() and read with DateTime.Parse, both in the
-        // current culture. The file parses only under a culture that reads that format, and
-        // sub-second parts are lost.
-        saveData.LastShareDateTime = DateTime.Parse(myInfo.LastShareDateTime);
-        saveData.LastHomeDateTime = DateTime.Parse(myInfo.LastHomeDateTime);
-        saveData.LastMagicDateTime = DateTime.Parse(myInfo.LastMagicDateTime);
-		saveData.StartGameTime = DateTime.Parse(myInfo.GameStartDateTime);
+        // Dates are written in the round-trip format and read culture-invariantly, so the file
+        // parses under any culture and keeps sub-second parts.
+        saveData.LastShareDateTime = DateTime.Parse(myInfo.LastShareDateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        saveData.LastHomeDateTime = DateTime.Parse(myInfo.LastHomeDateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        saveData.LastMagicDateTime = DateTime.Parse(myInfo.LastMagicDateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+		saveData.StartGameTime = DateTime.Parse(myInfo.GameStartDateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         saveData.CurrentLocation = myInfo.CurrentLocation;
 		saveData.UnlockLocation = myInfo.UnlockLocation;
         saveData.FeverState = myInfo.FeverState;
@@ -527,7 +527,7 @@ public sealed class NDUserData
         saveData.CatBookInfo.Clear();
         foreach(var item in myInfo.CatBookInfo)
         {
-            saveData.CatBookInfo.Add( int.Parse( item.Key ), DateTime.Parse( item.Value ) );
+            saveData.CatBookInfo.Add( int.Parse( item.Key ), DateTime.Parse( item.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind ) );
         }
 
 		PEDebug.Logger.Log("{0}を読み込みました。", SaveFilePath);
@@ -542,10 +542,10 @@ public sealed class NDUserData
         myInfo.TotalMoney = saveData.TotalMoney;
         myInfo.TotalCatCount = saveData.TotalCatCount;
         myInfo.LastMagic = saveData.LastMagic;
-        myInfo.LastMagicDateTime = saveData.LastMagicDateTime.ToString();
-        myInfo.LastHomeDateTime = saveData.LastHomeDateTime.ToString();
-        myInfo.LastShareDateTime = saveData.LastShareDateTime.ToString();
-        myInfo.GameStartDateTime = saveData.StartGameTime.ToString();
+        myInfo.LastMagicDateTime = saveData.LastMagicDateTime.ToString("o", CultureInfo.InvariantCulture);
+        myInfo.LastHomeDateTime = saveData.LastHomeDateTime.ToString("o", CultureInfo.InvariantCulture);
+        myInfo.LastShareDateTime = saveData.LastShareDateTime.ToString("o", CultureInfo.InvariantCulture);
+        myInfo.GameStartDateTime = saveData.StartGameTime.ToString("o", CultureInfo.InvariantCulture);
         myInfo.CatInfoArray = new JsonType.CatInfo[ saveData.CatInfoList.Count ];
         myInfo.CurrentLocation = saveData.CurrentLocation;
 		myInfo.UnlockLocation = saveData.UnlockLocation;
@@ -592,7 +592,7 @@ public sealed class NDUserData
         myInfo.CatBookInfo = new Dictionary<string, string>();
         foreach ( var item in saveData.CatBookInfo )
         {
-            myInfo.CatBookInfo.Add( item.Key.ToString(), item.Value.ToString() );
+            myInfo.CatBookInfo.Add( item.Key.ToString(), item.Value.ToString("o", CultureInfo.InvariantCulture) );
         }
 
         string PLJson = PLMiniJSON.Json.Serialize(myInfo, false);

@@ -2,6 +2,7 @@
 // GameObjectPool, PathUtility, TimeUtility, TransformUtility).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using UnityEngine;
@@ -40,9 +41,13 @@ public class DataTests {
 		data.SetSoundPlay(false);
 		data.SetPushedReviewButton(true);
 		data.SetTutorialState(Constants.TutorialState.Tutorial_End);
+		// 保存後に端末の言語や地域が変わっても読める
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		data.Save();
-
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		var loaded = Reload();
+		CultureInfo.CurrentCulture = culture;
 		Assert.Equal(1200, loaded.GetMoney());
 		Assert.Equal(1234, loaded.GetTotalMoney());
 		Assert.Equal(77, loaded.GetLastMagic());
@@ -54,7 +59,7 @@ public class DataTests {
 		Assert.Contains(11, loaded.GetConfirmedCat());
 		Assert.True(loaded.GetCatBookInfo().ContainsKey(11));
 		var loadedCat = Assert.Single(loaded.GetCatInfoList());
-		Assert.Equal((11, CatInfo.CatStatus.Spirit), (loadedCat.catId, loadedCat.catStatus));
+		Assert.Equal((11, CatInfo.CatStatus.Spirit, cat.startDateTime), (loadedCat.catId, loadedCat.catStatus, loadedCat.startDateTime));
 		Assert.Equal(new DateTime(2026, 1, 2, 3, 4, 5), loaded.GetLastShareDateTime());
 		Assert.Equal((1, 7.5f), (loaded.GetFeverState(), loaded.GetFeverTimer()));
 		Assert.False(loaded.GetSoundState());
