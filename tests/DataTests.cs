@@ -111,6 +111,10 @@ public class DataTests {
 		Assert.Equal(3, Assert.Single(info.CatInfoArray).CatID);
 		Assert.Equal(4, info.CatLevel["3"]);
 		Assert.Equal(new[] { 1, 2 }, info.ConfirmedCatArray);
+		// null の辞書も、辞書の中の null も書ける
+		string json = IxbeVia.JsonBaseImpl.ToJson(new JsonType.MyInfo { CatBookInfo = new Dictionary<string, string> { { "3", null } } });
+		Assert.Contains("\"CatLevel\":null", json);
+		Assert.Contains("\"CatBookInfo\":{\"3\":null}", json);
 	}
 
 	[Fact]

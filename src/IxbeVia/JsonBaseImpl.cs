@@ -71,13 +71,14 @@ namespace IxbeVia {
 				//Hashtable と Dictionary の場合にはその中身を再帰的に変換する必要がある
 				//単純に代入すると Json.cs の Serializer.SerializeValue() で IDictionary は deep copy されないことによって
 				//List 系の中身がワークしない.
-				if (typeEnum == JsonFieldTypeEnum.Hashtable || typeEnum == JsonFieldTypeEnum.Dictionary) {
+				// A null dictionary field goes through the plain branch below, like any null field.
+				if ((typeEnum == JsonFieldTypeEnum.Hashtable || typeEnum == JsonFieldTypeEnum.Dictionary) && fi.GetValue(self) != null) {
 					// Dictionary fields are written even under ignoreNull. Each value is converted
 					// by its runtime type, so a List<T> value still gets per-element handling.
 					IDictionary valDict = fi.GetValue(self) as IDictionary;
 					Hashtable dstValDict = new Hashtable();
 					foreach (DictionaryEntry de in valDict) {
-						dstValDict[de.Key] = GetVal(de.Value.GetType(), de.Value);
+						dstValDict[de.Key] = (de.Value == null) ? null : GetVal(de.Value.GetType(), de.Value);
 					}
 					hash[name] = dstValDict;
 				} else {
@@ -202,7 +203,7 @@ namespace IxbeVia {
 					{
 						if (val is string) {
 							PEDebug.Logger.LogWarning("singleが文字列で返されています!重くなるよ");
-							return Single.Parse((string)val);
+							return Single.Parse((string)val, CultureInfo.InvariantCulture);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToSingle(null);
 						}
@@ -212,7 +213,7 @@ namespace IxbeVia {
 					{
 						if (val is string) {
 							PEDebug.Logger.LogWarning("doubleが文字列で返されています!重くなるよ");
-							return Double.Parse((string)val);
+							return Double.Parse((string)val, CultureInfo.InvariantCulture);
 						} else if (val is IConvertible) {
 							return ((IConvertible)val).ToDouble(null);
 						}
