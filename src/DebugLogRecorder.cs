@@ -72,8 +72,6 @@ public sealed class DebugLogRecorder : MonoBehaviour
 	private void Awake()
 	{
 		PEDebug.Test.Assert (instance == null, "DebugLogRecorderのインスタンスを複数作ろうとしています。");
-		// A second recorder still subscribes below, so its handler runs against its own Logs,
-		// which stay null.
 		if (instance == null) {
 			DontDestroyOnLoad (gameObject);
 			instance = this;
@@ -81,8 +79,11 @@ public sealed class DebugLogRecorder : MonoBehaviour
 			Logs = new List<LogInfo> (MaxCount);
 		}
 
-		// Every log message from anywhere in the app passes through here while this object lives.
-		Application.logMessageReceived += this.LogCallBackHandler;
+		// Every log message from anywhere in the app passes through the one recorder while it
+		// lives; a second recorder, whose Logs stay null, does not subscribe.
+		if (instance == this) {
+			Application.logMessageReceived += this.LogCallBackHandler;
+		}
 	}
 
 	private void OnDestroy()

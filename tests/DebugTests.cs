@@ -88,6 +88,9 @@ public class DebugTests {
 		Play.Tap("LogView/DownButton");
 		Assert.EndsWith(" Log message 10", text.text);
 		Play.Tap("LogView/SimpleToggle");
+		// 二つ目の記録係は記録せず、ログを壊さない
+		new GameObject("DebugLogRecorder").AddComponent<DebugLogRecorder>();
+		Assert.DoesNotContain("NullReferenceException", Play.Captured(() => Debug.Log("message 60")));
 	}
 
 	[Fact]
