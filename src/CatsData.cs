@@ -414,7 +414,15 @@ public class CatsData : MonoBehaviour {
             Destroy(instance.gameObject);
             instance = null;
         }
-        // Load flags are static and remain set, except isFinishLoad, which is cleared here.
+        // 読み込みフラグも戻し、次のインスタンスの読み込みを待たせる
         isFinishLoad = false;
+        isFinishLoadSprite_SmallAnim = false;
+        isFinishLoadSprite_SmallThumb = false;
+        isFinishLoadSprite_SmallAdd1Anim = false;
+        isFinishLoadSprite_SmallAdd1Thumb = false;
+        isFinishLoadSprite_MediumAnim = false;
+        isFinishLoadSprite_MediumThumb = false;
+        isFinishLoadSprite_LargeAnim = false;
+        isFinishLoadSprite_LargeThumb = false;
     }
 }

@@ -272,7 +272,7 @@ public static class Constants
 		Tutorial_7_ReinfForest_Growth_1   	= 720,
 		Tutorial_7_ReinfForest_Growth_2   	= 730,
 		Tutorial_7_ReinfForest_Growth_3   	= 740,
-		Tutorial_7_ReinfForest_Growth_4   	= 740,
+		Tutorial_7_ReinfForest_Growth_4   	= 745,
 		Tutorial_7_ReinfForest_Growth_5   	= 750,
 		Tutorial_7_ReinfForest_Growth_6   	= 760,
 		Tutorial_7_ReinfForest_End        	= 800,

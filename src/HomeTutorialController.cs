@@ -42,8 +42,8 @@ public class HomeTutorialController : MonoBehaviour {
 	// MessageBoxのデフォルト座標
 	Vector3 messageBoxPos_Def = new Vector3(0, 0, 0);
 
-	// 画面外座標
-	Vector3 OutScreenPos = new Vector3(Screen.width*2, Screen.height*2, 0);
+	// 画面外座標 (Screen はコンストラクタで読めないので Awake で決める)
+	Vector3 OutScreenPos;
 
 	// 矢印の表示矩形
 	RectTransform rt;
@@ -58,6 +58,7 @@ public class HomeTutorialController : MonoBehaviour {
 	{
 		// ユーザーデータ取得
 		ndUserData = NDUserData.Instance;
+		OutScreenPos = new Vector3(Screen.width*2, Screen.height*2, 0);
 
 		// GameObjectプール生成
 		arrowGOPool = new GameObjectPool(tutorialArrowPrefab, 10);

@@ -84,6 +84,12 @@ public class InAd : MonoBehaviour {
 		// Android用のユニットIDです。 
 		string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
 
+		// 前の広告があれば、イベントを外して破棄する
+		if (interstitial != null) {
+			interstitial.AdClosed -= AdClosed;
+			interstitial.Destroy();
+		}
+
 		// AdMobのオブジェクトを作る。
 		interstitial = new InterstitialAd(adUnitId);
 

@@ -37,6 +37,8 @@ public class PatienceAnimation : MonoBehaviour
 
                   if (this.patienceMoveTime <= 0f)
                   {
+                        // 奇数回動いて右にずれたままなら元の位置へ戻す
+                        if (this.power < 0) this.PatienceMove();
                         this.patienceMoveTime = PatienceMoveMaxTime;
                         this.power = MovePower;
                         this.isPatienceAnim = false;
@@ -53,8 +55,6 @@ public class PatienceAnimation : MonoBehaviour
       /// </summary>
       private void PatienceMove()
       {
-            // If the timer expires after an odd number of moves, the object stays 5 units to the
-            // right.
             this.gameObject.transform.localPosition = new Vector3(
                   this.gameObject.transform.localPosition.x + this.power,
                   this.gameObject.transform.localPosition.y,

@@ -89,8 +89,7 @@ public class ReinfCatTutorialController : MonoBehaviour
 		// State is set to End before the message shows, so repeated LevelUp calls return early.
 		ndUserData.SetTutorialState(Constants.TutorialState.Tutorial_4_ReinfCat_End);
 
-		// Touch-screen image appears after one second unless the message finishes first and the
-		// callback hides it earlier.
+		// Touch-screen image appears after one second unless the message has finished by then.
 		this.StartCoroutine(this.WaitTouchScreenCoroutine());
 
 		this.messageBox.SetMessage("ねこの魂に魔法をかけると\u3000もらえるNPがどんどん増えていくんじゃ", () =>
@@ -108,13 +107,14 @@ public class ReinfCatTutorialController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Turns the touch-screen image on after one second if it is still inactive.
+	/// Turns the touch-screen image on after one second if it is still inactive and the message
+	/// is still shown.
 	/// </summary>
 	private System.Collections.IEnumerator WaitTouchScreenCoroutine()
 	{
 		yield return new WaitForSeconds(1f);
 
-		if (!this.touchScreenImage.gameObject.activeSelf)
+		if (!this.touchScreenImage.gameObject.activeSelf && this.messageBox.gameObject.activeSelf)
 		{
 			this.touchScreenImage.gameObject.SetActive(true);
 		}

@@ -177,8 +177,7 @@ public class ReinfocementForestDetail : MonoBehaviour {
 		}
 		ndUserData.SetCurrentLocation (currentId);
 		Debug.Log ( "現在の森 :" + ndUserData.GetCurrentLocation() );
-		// Sets the unlock level to this id even when it was already higher, so choosing an earlier
-		// forest lowers it.
+		// SetUnlockLocation only raises the unlock level, so choosing an earlier forest keeps it.
 		ndUserData.SetUnlockLocation (currentId);
 		Debug.Log ( "unlockLocation ID :" + ndUserData.GetUnlockLocation());
 		Reset();

@@ -166,8 +166,8 @@ public class SceneChanger : MonoBehaviour {
 			if (request.Type == ChangeRequest.RequestType.Next && request.Stack) {
 				historyCount++;
 			}
-			else {
-				// Next with stack false is also subtracted here even though it pops nothing.
+			else if (request.Type == ChangeRequest.RequestType.Prev) {
+				// Next with stack false neither pushes nor pops.
 				historyCount--;
 				PEDebug.Test.Assert(historyCount >= 0, "スタック数よりもPrev数の方が多くなっています。");
 			}
@@ -280,6 +280,8 @@ public class SceneChanger : MonoBehaviour {
 
 				currentArgs = changeRequest.Args;
 				currentRequest = changeRequest;
+				// 新しいシーンに前のPrevの履歴を渡さない
+				currentHistory = null;
 
 				break;
 

@@ -19,6 +19,9 @@ namespace GoogleMobileAds.Api
 
 		public bool IsLoaded() { return loaded; }
 
+		// Releases the ad: it is no longer loaded and cannot be shown.
+		public void Destroy() { loaded = false; }
+
 		public void Show()
 		{
 			if (!loaded) return;
