@@ -35,16 +35,16 @@ public class ReinfCatTutorialController : MonoBehaviour
 	{
 		// Every public entry point returns early unless the saved state is
 		// Tutorial_4_ReinfCat_Start, so calls outside this step do nothing.
-		Constants.TutorialState method_local_var_0 = this.ndUserData.GetTutorialState();
+		Constants.TutorialState state = this.ndUserData.GetTutorialState();
 
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
+		if (state != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
 		{
 			return;
 		}
 
 		// 指定猫の方向を指す
-		GameObject method_local_var_1 = GameObject.Find("/Canvas").transform.Find("CatListView/Contents/CatListCell(Clone)/LevelButtonList/Level2").gameObject;
-		RectTransform method_local_var_2 = method_local_var_1.GetComponent<RectTransform>();
+		GameObject levelButton = GameObject.Find("/Canvas").transform.Find("CatListView/Contents/CatListCell(Clone)/LevelButtonList/Level2").gameObject;
+		RectTransform levelButtonRect = levelButton.GetComponent<RectTransform>();
 
 		this.arrowArray = this.CreateArrow(1);
 		this.arrowArray[0].transform.SetParent(arrowParentRectTransform);
@@ -52,32 +52,32 @@ public class ReinfCatTutorialController : MonoBehaviour
 		this.arrowArray[0].transform.localPosition = Vector3.zero;
 		// Offset (-125, 50) in parent-local units puts the arrow left of and above the button,
 		// pointing right.
-		this.arrowArray[0].SetArrowToPoint(method_local_var_2, new Vector2(-125, 50), TutorialArrow.Direction.Right);
+		this.arrowArray[0].SetArrowToPoint(levelButtonRect, new Vector2(-125, 50), TutorialArrow.Direction.Right);
 		this.arrowArray[0].gameObject.SetActive(true);
 	}
 
 	public void OpenDetail()
 	{
-		Constants.TutorialState method_local_var_0 = this.ndUserData.GetTutorialState();
+		Constants.TutorialState state = this.ndUserData.GetTutorialState();
 
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
+		if (state != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
 		{
 			return;
 		}
 
 		// Reuses the arrow from CreatedList; arrowArray is null here if CreatedList did not run
 		// first.
-		GameObject method_local_var_1 = GameObject.Find("/Canvas").transform.Find("CatWindow/Frame/Button/OkButton").gameObject;
-		RectTransform method_local_var_2 = method_local_var_1.GetComponent<RectTransform>();
+		GameObject okButton = GameObject.Find("/Canvas").transform.Find("CatWindow/Frame/Button/OkButton").gameObject;
+		RectTransform okButtonRect = okButton.GetComponent<RectTransform>();
 
-		this.arrowArray[0].SetArrowToPoint(method_local_var_2, new Vector2(-200, 50), TutorialArrow.Direction.Right);
+		this.arrowArray[0].SetArrowToPoint(okButtonRect, new Vector2(-200, 50), TutorialArrow.Direction.Right);
 	}
 
 	public void LevelUp()
 	{
-		Constants.TutorialState method_local_var_0 = ndUserData.GetTutorialState();
+		Constants.TutorialState state = ndUserData.GetTutorialState();
 
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
+		if (state != Constants.TutorialState.Tutorial_4_ReinfCat_Start)
 		{
 			return;
 		}
@@ -122,14 +122,14 @@ public class ReinfCatTutorialController : MonoBehaviour
 
 	private TutorialArrow[] CreateArrow(int count)
 	{
-		TutorialArrow[] method_local_var_0 = new TutorialArrow[count];
+		TutorialArrow[] arrows = new TutorialArrow[count];
 
-		for (int method_local_var_1 = 0; method_local_var_1 < count; method_local_var_1++)
+		for (int i = 0; i < count; i++)
 		{
-			method_local_var_0[method_local_var_1] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
+			arrows[i] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
 		}
 
-		return method_local_var_0;
+		return arrows;
 	}
 
 	/// <summary>
@@ -139,9 +139,9 @@ public class ReinfCatTutorialController : MonoBehaviour
 	{
 		if (arrowArray != null)
 		{
-			for (int method_local_var_0 = 0; method_local_var_0 < arrowArray.Length; method_local_var_0++)
+			for (int i = 0; i < arrowArray.Length; i++)
 			{
-				arrowGOPool.DeleteObject(arrowArray[method_local_var_0].gameObject);
+				arrowGOPool.DeleteObject(arrowArray[i].gameObject);
 			}
 
 			arrowArray = null;

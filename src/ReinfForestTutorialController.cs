@@ -28,47 +28,47 @@ public class ReinfForestTutorialController : MonoBehaviour
 
 	public void CreatedList()
 	{
-		Constants.TutorialState method_local_var_0 = this.ndUserData.GetTutorialState();
+		Constants.TutorialState state = this.ndUserData.GetTutorialState();
 
 		// All entry points act only in state Tutorial_7_ReinfForest_Start.
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
+		if (state != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
 		{
 			return;
 		}
 
 		// 指定の森の方向を指す
-		GameObject method_local_var_1 = GameObject.Find("/Canvas").transform.Find("ForestListView/Content/Forest_2").gameObject;
-		RectTransform method_local_var_2 = method_local_var_1.GetComponent<RectTransform>();
+		GameObject forestCell = GameObject.Find("/Canvas").transform.Find("ForestListView/Content/Forest_2").gameObject;
+		RectTransform forestCellRect = forestCell.GetComponent<RectTransform>();
 
 		this.arrowArray = this.CreateArrow(1);
 		this.arrowArray[0].transform.SetParent(arrowParentRectTransform);
 		this.arrowArray[0].transform.localScale = Vector3.one;
 		this.arrowArray[0].transform.localPosition = Vector3.zero;
-		this.arrowArray[0].SetArrowToPoint(method_local_var_2, new Vector2(-125, 50), TutorialArrow.Direction.Right);
+		this.arrowArray[0].SetArrowToPoint(forestCellRect, new Vector2(-125, 50), TutorialArrow.Direction.Right);
 		this.arrowArray[0].gameObject.SetActive(true);
 	}
 
 	public void OpenDetail()
 	{
-		Constants.TutorialState method_local_var_0 = this.ndUserData.GetTutorialState();
+		Constants.TutorialState state = this.ndUserData.GetTutorialState();
 
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
+		if (state != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
 		{
 			return;
 		}
 
-		GameObject method_local_var_1 = GameObject.Find("/Canvas").transform.Find("ForestDetail/Frame/OKButton").gameObject;
-		RectTransform method_local_var_2 = method_local_var_1.GetComponent<RectTransform>();
+		GameObject okButton = GameObject.Find("/Canvas").transform.Find("ForestDetail/Frame/OKButton").gameObject;
+		RectTransform okButtonRect = okButton.GetComponent<RectTransform>();
 
 		// Moves the arrow made by CreatedList; that must have run before this.
-		this.arrowArray[0].SetArrowToPoint(method_local_var_2, new Vector2(-200, 50), TutorialArrow.Direction.Right);
+		this.arrowArray[0].SetArrowToPoint(okButtonRect, new Vector2(-200, 50), TutorialArrow.Direction.Right);
 	}
 
 	public void Remodel()
 	{
-		Constants.TutorialState method_local_var_0 = ndUserData.GetTutorialState();
+		Constants.TutorialState state = ndUserData.GetTutorialState();
 
-		if (method_local_var_0 != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
+		if (state != Constants.TutorialState.Tutorial_7_ReinfForest_Start)
 		{
 			return;
 		}
@@ -79,36 +79,36 @@ public class ReinfForestTutorialController : MonoBehaviour
 		ndUserData.SetTutorialState(Constants.TutorialState.Tutorial_7_ReinfForest_End);
 
 		// Looked up by path at call time, so the close button must exist when this runs.
-		GameObject method_local_var_1 = GameObject.Find("/Canvas").transform.Find("Frame/CloseButton").gameObject;
-		RectTransform method_local_var_2 = method_local_var_1.GetComponent<RectTransform>();
+		GameObject closeButton = GameObject.Find("/Canvas").transform.Find("Frame/CloseButton").gameObject;
+		RectTransform closeButtonRect = closeButton.GetComponent<RectTransform>();
 
 		this.arrowArray = this.CreateArrow(1);
 		this.arrowArray[0].transform.SetParent(arrowParentRectTransform);
 		this.arrowArray[0].transform.localScale = Vector3.one;
 		this.arrowArray[0].transform.localPosition = Vector3.zero;
-		this.arrowArray[0].SetArrowToPoint(method_local_var_2, new Vector2(-50, -130), TutorialArrow.Direction.Up);
+		this.arrowArray[0].SetArrowToPoint(closeButtonRect, new Vector2(-50, -130), TutorialArrow.Direction.Up);
 		this.arrowArray[0].gameObject.SetActive(true);
 	}
 
 	private TutorialArrow[] CreateArrow(int count)
 	{
-		TutorialArrow[] method_local_var_0 = new TutorialArrow[count];
+		TutorialArrow[] arrows = new TutorialArrow[count];
 
-		for (int method_local_var_1 = 0; method_local_var_1 < count; method_local_var_1++)
+		for (int i = 0; i < count; i++)
 		{
-			method_local_var_0[method_local_var_1] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
+			arrows[i] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
 		}
 
-		return method_local_var_0;
+		return arrows;
 	}
 
 	private void DeleteArrow(ref TutorialArrow[] arrowArray)
 	{
 		if (arrowArray != null)
 		{
-			for (int method_local_var_0 = 0; method_local_var_0 < arrowArray.Length; method_local_var_0++)
+			for (int i = 0; i < arrowArray.Length; i++)
 			{
-				arrowGOPool.DeleteObject(arrowArray[method_local_var_0].gameObject);
+				arrowGOPool.DeleteObject(arrowArray[i].gameObject);
 			}
 
 			arrowArray = null;

@@ -54,14 +54,14 @@ public class ReinfMenuTutorialController : MonoBehaviour
 
 	private TutorialArrow[] CreateArrow(int count)
 	{
-		TutorialArrow[] method_local_var_0 = new TutorialArrow[count];
+		TutorialArrow[] arrows = new TutorialArrow[count];
 
-		for (int method_local_var_1 = 0; method_local_var_1 < count; method_local_var_1++)
+		for (int i = 0; i < count; i++)
 		{
-			method_local_var_0[method_local_var_1] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
+			arrows[i] = arrowGOPool.NewObject().GetComponent<TutorialArrow>();
 		}
 
-		return method_local_var_0;
+		return arrows;
 	}
 
 	/// <summary>
@@ -71,9 +71,9 @@ public class ReinfMenuTutorialController : MonoBehaviour
 	{
 		if (arrowArray != null)
 		{
-			for (int method_local_var_0 = 0; method_local_var_0 < arrowArray.Length; method_local_var_0++)
+			for (int i = 0; i < arrowArray.Length; i++)
 			{
-				arrowGOPool.DeleteObject(arrowArray[method_local_var_0].gameObject);
+				arrowGOPool.DeleteObject(arrowArray[i].gameObject);
 			}
 
 			arrowArray = null;

@@ -9,12 +9,12 @@ public static class TimeUtility
 
 	public static long NowUnixTime()
 	{
-		DateTime method_local_var_0 = DateTime.Now;
+		DateTime now = DateTime.Now;
 
-		method_local_var_0 = method_local_var_0.ToUniversalTime();
+		now = now.ToUniversalTime();
 
 		// Whole seconds since 1970 UTC, truncated.
-		return (long)(method_local_var_0 - UnixEpoch).TotalSeconds;
+		return (long)(now - UnixEpoch).TotalSeconds;
 	}
 
 	public static DateTime NowUTC()

@@ -46,11 +46,11 @@ public class TutorialArrow : MonoBehaviour
 	/// </summary>
 	private Vector2 GetAnchorToPoint(RectTransform anchor)
 	{
-		Vector3 method_local_var_0 = Camera.main.WorldToScreenPoint(anchor.position);
-		RectTransform method_local_var_1 = transform.parent.GetComponent<RectTransform>();
-		Vector2 method_local_var_2;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(method_local_var_1, method_local_var_0, Camera.main, out method_local_var_2);
-		return method_local_var_2;
+		Vector3 screenPoint = Camera.main.WorldToScreenPoint(anchor.position);
+		RectTransform parentRect = transform.parent.GetComponent<RectTransform>();
+		Vector2 localPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRect, screenPoint, Camera.main, out localPoint);
+		return localPoint;
 	}
 
 	/// <summary>
@@ -59,9 +59,9 @@ public class TutorialArrow : MonoBehaviour
 	/// </summary>
 	public void SetArrowToPoint(RectTransform anchor, Vector2 point, Direction dir)
 	{
-		Vector2 method_local_var_0 = this.GetAnchorToPoint(anchor);
-		method_local_var_0.x += point.x;
-		method_local_var_0.y += point.y;
+		Vector2 position = this.GetAnchorToPoint(anchor);
+		position.x += point.x;
+		position.y += point.y;
 
 		this.anchor = anchor;
 		this.offset = point;
@@ -76,13 +76,13 @@ public class TutorialArrow : MonoBehaviour
 	{
 		this.anchor = null;
 
-		Vector3 method_local_var_0 = transform.localPosition;
-		method_local_var_0.x += point.x;
-		method_local_var_0.y += point.y;
+		Vector3 position = transform.localPosition;
+		position.x += point.x;
+		position.y += point.y;
 
-		transform.localPosition = method_local_var_0;
+		transform.localPosition = position;
 
-		startPosition = method_local_var_0;
+		startPosition = position;
 
 		this.animTimer = 0f;
 
@@ -99,31 +99,31 @@ public class TutorialArrow : MonoBehaviour
 		this.animTimer += Time.deltaTime;
 
 		// Half-second cycle: ratio climbs from 0 to 1 and then restarts.
-		float method_local_var_0 = animTimer / 0.5f;
+		float ratio = animTimer / 0.5f;
 
-		if (1f < method_local_var_0)
+		if (1f < ratio)
 		{
-			method_local_var_0 = 1f;
+			ratio = 1f;
 		}
 
-		Vector3 method_local_var_1 = this.startPosition;
+		Vector3 position = this.startPosition;
 
 		if (null != anchor)
 		{
-			Vector2 method_local_var_2 = GetAnchorToPoint(anchor) + offset;
-			method_local_var_1.x = method_local_var_2.x;
-			method_local_var_1.y = method_local_var_2.y;
+			Vector2 anchorPoint = GetAnchorToPoint(anchor) + offset;
+			position.x = anchorPoint.x;
+			position.y = anchorPoint.y;
 		}
 
 		// Bounces up to 30 units along the pointing axis; at 90 degrees (Right) sin=1, cos=0, so x
 		// moves +30 toward the target.
-		float method_local_var_3 = transform.eulerAngles.z * Mathf.Deg2Rad;
-		method_local_var_1.y += Mathf.Cos(method_local_var_3) * -30 * method_local_var_0;
-		method_local_var_1.x += Mathf.Sin(method_local_var_3) * 30 * method_local_var_0;
+		float angle = transform.eulerAngles.z * Mathf.Deg2Rad;
+		position.y += Mathf.Cos(angle) * -30 * ratio;
+		position.x += Mathf.Sin(angle) * 30 * ratio;
 
-		transform.localPosition = method_local_var_1;
+		transform.localPosition = position;
 
-		if (method_local_var_0 == 1f)
+		if (ratio == 1f)
 		{
 			this.animTimer = 0f;
 		}

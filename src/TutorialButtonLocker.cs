@@ -36,23 +36,23 @@ public class TutorialButtonLocker : MonoBehaviour
 
 	private void UpdateInteractable()
 	{
-		bool method_local_var_0 = true;
+		bool interactable = true;
 
 		if (ndUserData.GetTutorialState() != Constants.TutorialState.Tutorial_End)
 		{
 			// Button is clickable only if the current state is listed; an empty array locks it in
 			// every tutorial state.
-			method_local_var_0 = (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
+			interactable = (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
 		}
 		else if ((int)ndUserData.GetTutorialState() > 110 && (int)ndUserData.GetTutorialState() < 10000)
 		{
-			method_local_var_0 &= (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
+			interactable &= (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
 		}
 
 		// Assigns only on change, so the button is not updated every frame.
-		if (method_local_var_0 != button.interactable)
+		if (interactable != button.interactable)
 		{
-			button.interactable = method_local_var_0;
+			button.interactable = interactable;
 		}
 	}
 }

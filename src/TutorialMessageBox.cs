@@ -101,8 +101,8 @@ public class TutorialMessageBox : MonoBehaviour
 
 	private void RemoveLastChar()
 	{
-		string method_local_var_0 = messageText.text;
-		messageText.text = method_local_var_0.Remove(method_local_var_0.Length - 1, 1);
+		string text = messageText.text;
+		messageText.text = text.Remove(text.Length - 1, 1);
 	}
 
 	private void SetNextImageEnabled(bool enable)
@@ -115,13 +115,13 @@ public class TutorialMessageBox : MonoBehaviour
 
 	private bool OutputChar()
 	{
-		char method_local_var_0 = message[0];
-		bool method_local_var_1 = AddChar(method_local_var_0);
+		char nextChar = message[0];
+		bool added = AddChar(nextChar);
 
-		if (!method_local_var_1)
+		if (!added)
 		{
 			// A newline that caused overflow is dropped so the next page does not start blank.
-			if (method_local_var_0 == '\n')
+			if (nextChar == '\n')
 			{
 				message.Remove(0, 1);
 			}
@@ -137,14 +137,12 @@ public class TutorialMessageBox : MonoBehaviour
 			message.Remove(0, 1);
 		}
 
-		return method_local_var_1;
+		return added;
 	}
 
 	private void Update()
 	{
-		Status method_local_var_0 = status;
-
-		switch (method_local_var_0)
+		switch (status)
 		{
 			case Status.OutMessage:
 				messageWaitTimer -= Time.deltaTime;
