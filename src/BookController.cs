@@ -79,10 +79,10 @@ public class BookController : MonoBehaviour
       private bool CheckOnlyShareToday()
       {
             var ndUserData = NDUserData.Instance;
-            var now = DateTime.Today;
+            var today = DateTime.Today;
             // Returns true if the last share happened before today's midnight, so the reward
             // message shows until a share is made today.
-            if (ndUserData.GetLastShareDateTime() < now)
+            if (ndUserData.GetLastShareDateTime() < today)
             {
                   return true;
             }

@@ -46,7 +46,7 @@ public class Carton : MonoBehaviour
 		//---魔力の初期化------------------
 		this.magicMaxText.text = MagicMax.ToString();
 		// Bar width per magic point: 145 / 100 = 1.45, so full magic spans 145.
-		this.magicBarUpdateSize = MagicBarMax / 100f;
+		this.magicBarUpdateSize = MagicBarMax / (float)MagicMax;
 		SetMagic();
 		UpdateRecoveryTimeText ();
 		this.currentRecoveryMagicTime = RecoveryMagicTime;
@@ -121,7 +121,7 @@ public class Carton : MonoBehaviour
 			double totalSeconds = span.TotalSeconds;
 
 			// tips : 切り下げしたいので、int型でキャスト
-			int recoveryCount = (int)( totalSeconds / (double)RecoveryMagicTime);
+			int recoveryCount = (int)( totalSeconds / RecoveryMagicTime);
 			if (recoveryCount > 0) {
 				// 切り下げ回数文魔力を回復させる。
 				AllowanceMagic (recoveryCount);
@@ -182,10 +182,9 @@ public class Carton : MonoBehaviour
 
 	private int CalcRecoverySecond()
 	{
-		int calc = MagicMax - this.magic;
-		// Five seconds per missing point, matching RecoveryMagicTime; 40 missing gives 200
-		// seconds.
-		int recoverySecond = calc * 5;
+		int missingMagic = MagicMax - this.magic;
+		// RecoveryMagicTime seconds per missing point; 40 missing gives 200 seconds.
+		int recoverySecond = missingMagic * RecoveryMagicTime;
 		return (0 < recoverySecond) ? recoverySecond : 0;
 	}
 
@@ -195,10 +194,10 @@ public class Carton : MonoBehaviour
 		int sec = (int)span.TotalSeconds;
 		// Offline recovery: points earned since the last saved time added to the saved magic, then
 		// capped at MagicMax.
-		int m = sec / RecoveryMagicTime;
-		this.magic = m + ndUserData.GetLastMagic ();
+		int recoveredMagic = sec / RecoveryMagicTime;
+		this.magic = recoveredMagic + ndUserData.GetLastMagic ();
 		// 回復した分だけ時刻を進め、Update の自然回復で二重に数えない
-		ndUserData.SetLastMagicDateTime( ndUserData.GetLastMagicDateTime ().AddSeconds( m * RecoveryMagicTime ) );
+		ndUserData.SetLastMagicDateTime( ndUserData.GetLastMagicDateTime ().AddSeconds( recoveredMagic * RecoveryMagicTime ) );
 
 		if (this.magic > MagicMax) {
 			this.RecoveryMagic ();

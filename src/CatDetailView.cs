@@ -61,11 +61,10 @@ public class CatDetailView : MonoBehaviour
             this.catRecord = catTable.FindByPrimaryKey(catMID);
 
             // ねこの収穫量を取得
-            var cBookData = CatsData.Instance;
+            var catsData = CatsData.Instance;
             var ndUserData = NDUserData.Instance;
-            long harvValue = 0;
             // The harvest count is read by master id, not by Sort.
-            harvValue = ndUserData.GetAcquisitionCatCount(catMID);
+            long harvValue = ndUserData.GetAcquisitionCatCount(catMID);
 
             // Textにデータ格納
             this.catNoText.text = $"#{this.catRecord.Sort}";
@@ -74,7 +73,7 @@ public class CatDetailView : MonoBehaviour
             this.catHarvValueText.text = $"{harvValue}体";
 
             // サムネイル画像
-            this.catThumbnailImage.sprite = cBookData.GetCatThumbSprite(catMID);
+            this.catThumbnailImage.sprite = catsData.GetCatThumbSprite(catMID);
 
             // 星
             this.rankStarView.SetRank(this.catRecord.Rank);
@@ -153,8 +152,7 @@ public class CatDetailView : MonoBehaviour
             {
                   // Ascending sort puts the nearest following Sort first.
                   tempList.Sort((a, b) => a.Sort.CompareTo(b.Sort));
-                  var catRecord = tempList[0];
-                  nextMID = catRecord.Id;
+                  nextMID = tempList[0].Id;
             }
             // 他に図鑑済みが無いなら自分を代入
             else
@@ -196,8 +194,7 @@ public class CatDetailView : MonoBehaviour
             {
                   // Descending sort puts the nearest preceding Sort first.
                   tempList.Sort((a, b) => b.Sort.CompareTo(a.Sort));
-                  var catRecord = tempList[0];
-                  prevMID = catRecord.Id;
+                  prevMID = tempList[0].Id;
             }
             // 他に図鑑済みが無いなら自分を代入
             else

@@ -71,8 +71,8 @@ public class DebugMenu : MonoBehaviour
 	{
 		var ndUserData = NDUserData.Instance;
 		// Adding the current amount doubles it.
-		long map = ndUserData.GetMoney();
-		ndUserData.AddMoney(map);
+		long amount = ndUserData.GetMoney();
+		ndUserData.AddMoney(amount);
 	}
 
 	public void OnPress10TimesNP()
@@ -80,8 +80,8 @@ public class DebugMenu : MonoBehaviour
 		var ndUserData = NDUserData.Instance;
 		// Adds nine times the current amount, leaving ten times in total; for example 100 becomes
 		// 1000.
-		long map = ndUserData.GetMoney() * 9;
-		ndUserData.AddMoney(map);
+		long amount = ndUserData.GetMoney() * 9;
+		ndUserData.AddMoney(amount);
 	}
 
 	public void OnPressHalfNP()

@@ -79,8 +79,8 @@ public class FadeView : MonoBehaviour
 		if (this.waitSecond < FadeView.AnimationTime) {
 			// Direction comes from the current alpha: fade out climbs 0 to 1 and fade in falls 1
 			// to 0 over AnimationTime, 0.2 seconds.
-			var point = blackImage.color.a < targetAlpha ? 1f : -1f;
-			SetAlpha ( 1f - targetAlpha + (this.waitSecond / FadeView.AnimationTime) * point );
+			var sign = blackImage.color.a < targetAlpha ? 1f : -1f;
+			SetAlpha ( 1f - targetAlpha + (this.waitSecond / FadeView.AnimationTime) * sign );
 		}else{
 			SetAlpha (targetAlpha);
 			status = Status.Wait;

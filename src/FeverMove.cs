@@ -96,7 +96,7 @@ public class FeverMove : MonoBehaviour
 
             // Bobbing period: animTime advances 0.8 per second and the sine runs two full cycles
             // per unit, so one up-down cycle takes about 0.625 seconds.
-            var action = Mathf.Sin(4 * Mathf.PI * this.animTime);
+            var wave = Mathf.Sin(4 * Mathf.PI * this.animTime);
 
             if (1.0f <= this.animTime)
             {
@@ -106,7 +106,7 @@ public class FeverMove : MonoBehaviour
             var pos = this.transform.localPosition;
             // The y offset ranges from -1.5 to +0.5 times range around startPos.y; with range 20
             // that is 30 below to 10 above the start height.
-            pos.y = this.startPos.y + this.range * action - this.range * 0.5f;
+            pos.y = this.startPos.y + this.range * wave - this.range * 0.5f;
             this.transform.localPosition = pos;
             // The x position is written back every frame so it can be restored by OnEnable after
             // the object is disabled and re-enabled.

@@ -170,9 +170,9 @@ public class ShareWindow : MonoBehaviour {
 
 		NDUserData nduserdata = NDUserData.Instance;
 		// DateTime.Today is local midnight, so any share earlier today compares as not older.
-		DateTime currentTime = DateTime.Today;
+		DateTime today = DateTime.Today;
 
-		if(nduserdata.GetLastShareDateTime() < currentTime)
+		if(nduserdata.GetLastShareDateTime() < today)
 		{
 			return true;
 		}
