@@ -32,8 +32,7 @@ public class CatShowController : MonoBehaviour
             MasterTable<CatMasterRecord>.JudgeDelegate judgeDelegate
                  = ((CatMasterRecord record) => { return true; });
             MasterTable<CatMasterRecord> catTable = masterDB.CatTable;
-            List<CatMasterRecord> catList = new List<CatMasterRecord>();
-            catList = catTable.Find(judgeDelegate);
+            List<CatMasterRecord> catList = catTable.Find(judgeDelegate);
 
             this.catMaxNumber = catList.Count;
 

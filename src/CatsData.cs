@@ -74,8 +74,7 @@ public class CatsData : MonoBehaviour {
             MasterTable<CatMasterRecord> catTable = masterdb.CatTable;
 
             MasterTable<CatMasterRecord>.JudgeDelegate lambda = delegate (CatMasterRecord record) { return true; };
-            List<CatMasterRecord> catMasterRecords = new List<CatMasterRecord>();
-            catMasterRecords = catTable.Find(lambda);
+            List<CatMasterRecord> catMasterRecords = catTable.Find(lambda);
             catKindCount = catMasterRecords.Count;
             // Sized from the master record count, so DeleteList must run after this allocation.
             catsAnimSprite = new Sprite[catKindCount,AnimSpriteCount];
@@ -150,7 +149,7 @@ public class CatsData : MonoBehaviour {
         MasterTable<CatMasterRecord> catTable = masterdb.CatTable;
         ResourceLoader loader = ResourceLoader.Instance;
         // Cat id 1 represents the small band; every cat in a band shares one sprite group.
-        CatMasterRecord catRecord = catTable.FindByPrimaryKey(1);
+        CatMasterRecord catRecord = catTable.FindByPrimaryKey(sizeSmall);
         ResourceLoadOperation resource = loader.LoadAsync<GameObject>(catRecord.AnimationSpritePath);
 
         while (!resource.IsDone)
@@ -169,7 +168,7 @@ public class CatsData : MonoBehaviour {
         MasterDB masterdb = MasterDB.Instance;
         MasterTable<CatMasterRecord> catTable = masterdb.CatTable;
         ResourceLoader loader = ResourceLoader.Instance;
-        CatMasterRecord catRecord = catTable.FindByPrimaryKey(1);
+        CatMasterRecord catRecord = catTable.FindByPrimaryKey(sizeSmall);
         ResourceLoadOperation resource = loader.LoadAsync<GameObject>(catRecord.ThumbnailSpritePath);
 
         while (!resource.IsDone)
@@ -324,7 +323,7 @@ public class CatsData : MonoBehaviour {
         string catSpriteName = catRecord.CatName + animId;
 
         //1~20はminisサイズ
-        if(catId >= 1 && catId<=20)
+        if(catId >= sizeSmall && catId<=20)
         {
             return catSmallAnimGroups.Find(catSpriteName);
         }
@@ -353,7 +352,7 @@ public class CatsData : MonoBehaviour {
         string catSpriteName = catRecord.CatName + "_Thumb";
 
         //1~20はminisサイズ
-        if (catId >= 1 && catId <= 20)
+        if (catId >= sizeSmall && catId <= 20)
         {
             return catSmallThumbGroups.Find(catSpriteName);
         }

@@ -39,10 +39,11 @@ public class Dialog : MonoBehaviour
 
       static Dialog()
       {
-            var tempDialogDict = new Dictionary<string, string>();
-            tempDialogDict.Add("OkDialog", "Prefabs/Dialogs");
-            tempDialogDict.Add("YesNoDialog", "Prefabs/Dialogs");
-            Dialog.prefabFolderPathDict = tempDialogDict;
+            Dialog.prefabFolderPathDict = new Dictionary<string, string>
+            {
+                  { "OkDialog", "Prefabs/Dialogs" },
+                  { "YesNoDialog", "Prefabs/Dialogs" },
+            };
 
             Dialog.showRequestQueue = new Queue<ShowRequest>();
             Dialog.activeDialog = false;

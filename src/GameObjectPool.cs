@@ -36,7 +36,7 @@ public class GameObjectPool
         {
             // Made inactive and parented before the callback runs, so the callback sees an
             // inactive object.
-            GameObject obj = GameObject.Instantiate(go) as GameObject;
+            GameObject obj = GameObject.Instantiate(go);
             m_freeList.Add(obj);
             if (obj.activeSelf == true)
             {

@@ -38,7 +38,7 @@ public class HomeController : MonoBehaviour
         inAd = InAd.Instance;
 
         //Canvas有効化
-        (mainCanvas as Behaviour).enabled = (100 <= (int)ndUserData.GetTutorialState());
+        mainCanvas.enabled = (Constants.TutorialState.Opening_End <= ndUserData.GetTutorialState());
 
         StartCoroutine(StartupCoroutine(finishCallback));
     }
@@ -157,9 +157,8 @@ public class HomeController : MonoBehaviour
     /// </summary>
     public void OnPressReviewButton()
     {
-        string url = string.Empty;
         //URLを記載
-        url = "https://review.example/app";
+        string url = "https://review.example/app";
 
         Application.OpenURL(url);
         NDUserData ndUserData = NDUserData.Instance;

@@ -40,7 +40,7 @@ public class InAd : MonoBehaviour {
 			// インクリメント
 			ndUserData.CountUpInAdTransition ();
 			// 回数が6以上なら
-			if (ndUserData.GetInAdTransitionCounter () >= 6) {
+			if (ndUserData.GetInAdTransitionCounter () >= Constants.Settings.ShowInAdTransitionCount) {
 				// 広告表示処理実行
 				Show ();
 				// 回数のラップ
@@ -105,11 +105,9 @@ public class InAd : MonoBehaviour {
 	// 広告をロードするようにリクエストを出す。
 	private void AdRequest()
 	{
-		// create request generates.
 		// リクエストを作り出す。
 		AdRequest request= new AdRequest.Builder().Build();
 
-		// Load an opening.
 		// 広告をロードする。
 		interstitial.LoadAd(request);
 	}

@@ -440,7 +440,7 @@ public sealed class NDUserData
 	public void CountUpInAdTransition()
 	{
 		// The counter stops at 6.
-		if ( saveData.InAdTransitionCounter < 6 )
+		if ( saveData.InAdTransitionCounter < Constants.Settings.ShowInAdTransitionCount )
 		{
 			saveData.InAdTransitionCounter += 1;
 		}
@@ -669,9 +669,7 @@ public sealed class NDUserData
 			}
         };
 
-        List<CatMasterRecord> routsList = new List<CatMasterRecord>();
-
-        routsList = catTable.Find( JackpotCatDel );
+        List<CatMasterRecord> routsList = catTable.Find( JackpotCatDel );
         // Rank weights are 70/20/8/2 for ranks 1 to 4, but only ranks that have at least one cat
         // in the current area join the total. With ranks 1 and 3 present, maxRankProb is 78.
         List<CatMasterRecord>[] eachRanksList = new List<CatMasterRecord>[4];

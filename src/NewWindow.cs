@@ -96,7 +96,7 @@ public class NewWindow : MonoBehaviour {
 	}
 
 	void Clear(){
-		textNumber.text = explanText.text = nameText.text = explanText.text = textNumber.text = string.Empty;
+		textNumber.text = explanText.text = nameText.text = string.Empty;
 
 		thumbnail.sprite = null;
 		thumbnail.enabled = false;

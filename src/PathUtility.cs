@@ -8,7 +8,6 @@ public static class PathUtility
 	/// </summary>
 	public static string GetPersistentDataPath()
 	{
-		string result = null;
 		if ( string.IsNullOrEmpty ( persistentDataPath ) )
 		{
 			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -17,8 +16,7 @@ public static class PathUtility
 			AndroidJavaObject file = context.Call<AndroidJavaObject> ("getFilesDir");
 			persistentDataPath = file.Call<string> ("getPath");
 		}
-		result = persistentDataPath;
-		return result;
+		return persistentDataPath;
 	}
 
 	private static string temporaryCachePath;
@@ -27,7 +25,6 @@ public static class PathUtility
 	/// </summary>
 	public static string GetTemporaryCachePath()
 	{
-		string result = null;
 		if ( string.IsNullOrEmpty ( temporaryCachePath ) )
 		{
 			AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -36,8 +33,7 @@ public static class PathUtility
 			AndroidJavaObject file = context.Call<AndroidJavaObject> ("getCacheDir");
 			temporaryCachePath = file.Call<string> ("getPath");
 		}
-		result = temporaryCachePath;
-		return result;
+		return temporaryCachePath;
 	}
 
 	public static void AnalyzeAssetPath ( string path, out string assetBundleName, out string assetName, out string spriteName, out bool localize )

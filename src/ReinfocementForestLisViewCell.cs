@@ -22,7 +22,7 @@ public class ReinfocementForestLisViewCell : MonoBehaviour {
 	public void Initialize(int id) {
 
 		//自身を含めた 識別名を自身のボタンにつける
-		gameObject.name = string.Format("Forest_" + (id + 1));
+		gameObject.name = "Forest_" + (id + 1);
 		// myId is 1-based: row index 0 maps to location key 1.
 		myId = id + 1;
 
@@ -48,8 +48,7 @@ public class ReinfocementForestLisViewCell : MonoBehaviour {
 		MasterTable<LocationMasterRecord>.JudgeDelegate judge = delegate(LocationMasterRecord record_tmp){
 			return true;
 		};
-		List<LocationMasterRecord> records_list = new List<LocationMasterRecord>();
-		records_list = tbl.Find(judge);
+		List<LocationMasterRecord> records_list = tbl.Find(judge);
 
 
 		// Rows up to one past the unlock level are open, so the next forest to buy shows without a

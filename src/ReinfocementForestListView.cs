@@ -38,8 +38,7 @@ public class ReinfocementForestListView : MonoBehaviour {
 		MasterTable<LocationMasterRecord>.JudgeDelegate judge = delegate(LocationMasterRecord record){
 			return true;
 		};
-		List<LocationMasterRecord> records_list = new List<LocationMasterRecord>();
-		records_list = tbl.Find(judge);
+		List<LocationMasterRecord> records_list = tbl.Find(judge);
 
 		//森の数を取得
 		int locaNum = records_list.Count;

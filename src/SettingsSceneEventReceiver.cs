@@ -36,8 +36,7 @@ public class SettingsSceneEventReceiver : MonoBehaviour ,ISceneAwakeHandler{
 	/// </summary>
 	public void OnPressAppliButton() {
 		sePlayer.Play("Sounds/Se/button_tap/button03b");
-		string url = string.Empty;
-		url = "https://apps.example/android";
+		string url = "https://apps.example/android";
 		// Opens the store page outside the app.
 		Application.OpenURL(url);
 	}

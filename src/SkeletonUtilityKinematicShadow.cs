@@ -15,7 +15,7 @@ public class SkeletonUtilityKinematicShadow : MonoBehaviour {
 	void Start () {
 		// The copy includes this component, so it is removed from the copy below. Otherwise the
 		// copy would run this same setup and spawn a copy of its own.
-		shadowRoot = Instantiate(gameObject) as GameObject;
+		shadowRoot = Instantiate(gameObject);
 		if (hideShadow)
 			shadowRoot.hideFlags = HideFlags.HideInHierarchy;
 

@@ -32,14 +32,11 @@ public class TitleAndComp : MonoBehaviour
             var userInfo = NDUserData.Instance;
             var masterDB = MasterDB.Instance;
             var titleTable = masterDB.TitleTable;
-            MasterTable<TitleMasterRecord>.JudgeDelegate judgeDelegate = ((TitleMasterRecord MasterRecord) => { return true; });
+            MasterTable<TitleMasterRecord>.JudgeDelegate judgeDelegate = ((TitleMasterRecord record) => { return true; });
 
             // Scanning from the end relies on the title table coming back in ascending Collection
             // order; the first record whose threshold the book count reaches wins.
-            List<TitleMasterRecord> titleList = titleTable.Find(
-                (record =>
-                      { return true; })
-                );
+            List<TitleMasterRecord> titleList = titleTable.Find(judgeDelegate);
 
             // catBookDataのカウント
             int bookCount = userInfo.GetCatBookInfo().Count;
@@ -82,8 +79,7 @@ public class TitleAndComp : MonoBehaviour
             MasterTable<CatMasterRecord>.JudgeDelegate judgeDelegate
                  = ((CatMasterRecord record) => { return true; });
             MasterTable<CatMasterRecord> catTable = masterDB.CatTable;
-            List<CatMasterRecord> typeList = new List<CatMasterRecord>();
-            typeList = catTable.Find(judgeDelegate); // ねこの種類。
+            List<CatMasterRecord> typeList = catTable.Find(judgeDelegate); // ねこの種類。
             Debug.LogFormat("ねこの種類数 " + typeList.Count + "図鑑登録数 " + userInfo.GetCatBookInfo().Count);
 
             var compObj = titleCompTextTransform.Find("Text_Complate").GetComponent<Text>();

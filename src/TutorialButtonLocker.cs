@@ -44,7 +44,7 @@ public class TutorialButtonLocker : MonoBehaviour
 			// every tutorial state.
 			interactable = (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
 		}
-		else if ((int)ndUserData.GetTutorialState() > 110 && (int)ndUserData.GetTutorialState() < 10000)
+		else if (ndUserData.GetTutorialState() > Constants.TutorialState.Tutorial_0_Start && ndUserData.GetTutorialState() < Constants.TutorialState.Tutorial_End)
 		{
 			interactable &= (System.Array.IndexOf(this.UnlockStateArray, ndUserData.GetTutorialState()) != -1);
 		}
